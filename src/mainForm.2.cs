@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Security.Cryptography;
 using System.Text;
 using System.Windows.Forms;
-using Register;
 
 namespace IEC1107C_4P
 {
@@ -1717,7 +1716,7 @@ namespace IEC1107C_4P
 						int chver21 = this.ChVer();
 						if (chver21 == 1)
 						{
-							this.returnDataBox.AppendText(this.readmore[10] + "\rT1 L3  " + this.zhuBack[52] + ":  " + Encoding.ASCII.GetString(readbuffer, 6, indexx2 - 6) + " kVarh" + Encoding.ASCII.GetString(readbuffer, indexx2, 1) + "\rT2 L3  " + this.zhuBack[52] + ":  " + Encoding.ASCII.GetString(readbuffer, indexx2 + 1, indexy2) + " kVarh" + Encoding.ASCII.GetString(readbuffer, indexx2 + 1 + indexy2, 1) + "\rT1 L3  " + this.zhuBack[53] + ":  " + Encoding.ASCII.GetString(readbuffer, indexx2 + 1 + indexy2 + 1, indexz2) + " kVarh" + Encoding.ASCII.GetString(readbuffer, indexx2 + 1 + indexy2 + 1 + indexz2, 1) + "\rT2 L3  " + this.zhuBack[53] + ":  " + Encoding.ASCII.GetString(readbuffer, indexx2 + 1 + indexy2 + 1 + indexz2 + 1, indexx2 - 6) + " kVarh\r");
+							this.returnDataBox.AppendText(this.readone[10] + "\rT1 L3  " + this.zhuBack[52] + ":  " + Encoding.ASCII.GetString(readbuffer, 6, indexx2 - 6) + " kVarh" + Encoding.ASCII.GetString(readbuffer, indexx2, 1) + "\rT2 L3  " + this.zhuBack[52] + ":  " + Encoding.ASCII.GetString(readbuffer, indexx2 + 1, indexy2) + " kVarh" + Encoding.ASCII.GetString(readbuffer, indexx2 + 1 + indexy2, 1) + "\rT1 L3  " + this.zhuBack[53] + ":  " + Encoding.ASCII.GetString(readbuffer, indexx2 + 1 + indexy2 + 1, indexz2) + " kVarh" + Encoding.ASCII.GetString(readbuffer, indexx2 + 1 + indexy2 + 1 + indexz2, 1) + "\rT2 L3  " + this.zhuBack[53] + ":  " + Encoding.ASCII.GetString(readbuffer, indexx2 + 1 + indexy2 + 1 + indexz2 + 1, indexx2 - 6) + " kVarh\r");
 						}
 						else
 						{

@@ -894,6 +894,176 @@ namespace IEC1107C_4P
             }
         }
 
+        private void serialport_DataReceived(object sender, SerialDataReceivedEventArgs e)
+        {
+            byte[] buf = new byte[serialport.BytesToRead];
+            serialport.Read(buf, 0, buf.Length);
+            rcvBytes.AddRange(buf);
+            if (ReplyIsWhole(rcvBytes))
+            {
+                byte[] reply = rcvBytes.ToArray();
+                rcvBytes.Clear();
+                DataProcess(reply, reply.Length);
+            }
+        }
+
+        /// <summary>
+        /// A reply is whole when it is a "/" line ending in LF, one ACK or NAK byte, or a frame
+        /// whose last byte but one is ETX (its last byte is the BCC).
+        /// </summary>
+        internal static bool ReplyIsWhole(List<byte> rcv)
+        {
+            int n = rcv.Count;
+            return (n > 1 && rcv[0] == 0x2F && rcv[n - 1] == 0x0A)
+                || (n == 1 && (rcv[0] == 0x06 || rcv[0] == 0x15))
+                || (n > 1 && rcv[n - 2] == 0x03);
+        }
+
+        /// <summary>
+        /// SOH command STX data ETX BCC, the BCC being the XOR of every byte after SOH.
+        /// </summary>
+        internal static byte[] Frame(string command, string data)
+        {
+            List<byte> frame = new List<byte> { 0x01 };
+            frame.AddRange(Encoding.ASCII.GetBytes(command));
+            frame.Add(0x02);
+            frame.AddRange(Encoding.ASCII.GetBytes(data));
+            frame.Add(0x03);
+            byte bcc = 0;
+            for (int i = 1; i < frame.Count; i++)
+            {
+                bcc ^= frame[i];
+            }
+            frame.Add(bcc);
+            return frame.ToArray();
+        }
+
+        /// <summary>
+        /// The register that a read code of t reads: four characters, each 0x30 plus one hex
+        /// digit. Settings are read from the registers that step004(string) writes; any other
+        /// code n reads 0x1000 + 0x10 * n, and a phase total the register after its phase's.
+        /// </summary>
+        internal static string Register(int code)
+        {
+            int reg;
+            switch (code)
+            {
+                case 19: reg = 0x00D0; break;
+                case 20: reg = 0x00E0; break;
+                case 23: reg = 0x0110; break;
+                case 25: reg = 0x0131; break;
+                case 26: reg = 0x0140; break;
+                case 28: reg = 0x0190; break;
+                case 29: reg = 0x0170; break;
+                case 30: reg = 0x01B0; break;
+                case 31: reg = 0x0030; break;
+                case 32: reg = 0x01D0; break;
+                case 34: reg = 0x01F0; break;
+                case 35: reg = 0x0210; break;
+                case 333: reg = 0x1031; break;
+                case 444: reg = 0x1041; break;
+                case 555: reg = 0x1051; break;
+                case 999: reg = 0x1091; break;
+                case 101010: reg = 0x10A1; break;
+                case 111111: reg = 0x10B1; break;
+                default: reg = 0x1000 + 0x10 * code; break;
+            }
+            char[] digits = new char[4];
+            for (int i = 0; i < 4; i++)
+            {
+                digits[i] = (char)(0x30 + ((reg >> (12 - 4 * i)) & 0xF));
+            }
+            return new string(digits);
+        }
+
+        private void Send(byte[] buf)
+        {
+            serialport.Write(buf, 0, buf.Length);
+        }
+
+        /// <summary>
+        /// Sign-on: "/?" address "!" CR LF, with no address while the address itself is read.
+        /// </summary>
+        private void step1()
+        {
+            Send(Encoding.ASCII.GetBytes("/?" + (Raddr == 1 ? "" : address_edt.Text) + "!\r\n"));
+        }
+
+        private void step01()
+        {
+            step1();
+        }
+
+        private void step001()
+        {
+            step1();
+        }
+
+        /// <summary>
+        /// Option select: ACK, protocol 0, 4800 baud (4), programming mode (1), CR LF.
+        /// </summary>
+        private void step2()
+        {
+            Send(new byte[] { 0x06, 0x30, 0x34, 0x31, 0x0D, 0x0A });
+        }
+
+        private void step02()
+        {
+            step2();
+        }
+
+        private void step002()
+        {
+            step2();
+        }
+
+        private void step04()
+        {
+            Send(Frame("R1", Register(t) + "()"));
+        }
+
+        private void step4()
+        {
+            // Read once numbers four items otherwise than Read: its 29, 31, 32 and 33 are 31, 29,
+            // 33 and 32 there.
+            int code = y == 29 ? 31 : y == 31 ? 29 : y == 32 ? 33 : y == 33 ? 32 : y;
+            Send(Frame("R1", Register(code) + "()"));
+        }
+
+        private void step003()
+        {
+            Send(Frame("P1", "(" + password_edt.Text + ")"));
+        }
+
+        private void step004()
+        {
+            step004(u + ";" + strValue1 + ";" + strValue2 + ";" + intValue);
+        }
+
+        private static bool byteEquals(byte[] a, byte[] b)
+        {
+            if (a.Length != b.Length)
+            {
+                return false;
+            }
+            for (int i = 0; i < a.Length; i++)
+            {
+                if (a[i] != b[i])
+                {
+                    return false;
+                }
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// The text for one LCD display-item digit.
+        /// </summary>
+        private string flag(int digit)
+        {
+            return digit == 1 ? zhuBack[24] : zhuBack[25];
+        }
+
         private void step004(string str)
         {
             // The command string is parsed in the same "code;text;combo text;combo index" layout

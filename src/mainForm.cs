@@ -113,21 +113,21 @@ namespace IEC1107C_4P
         int flowNo = 0;
         int timeCount = 0;
 
-        int cl = 0;//
+        static int cl = 0;//
         int cs = 0;
-        int Raddr = 0;//读取设备地址
+        static int Raddr = 0;//读取设备地址
 
         string strtemp = "";//获取上位机设备地址
-        string ChSum = "";//接收数据中的校验符
-        string _mVer = "2.18：";//当前4P程序最高版本
+        static string ChSum = "";//接收数据中的校验符
+        static string _mVer = "2.18：";//当前4P程序最高版本
         int _vernum = 0;
         string[] TypeStr = new string[] { "ZENVIVIA 6931 Standard","ZENVIVIA 6933 M-bus","ZENVIVIA 6934 Modbus",
             "ZENVIVIA 6941 Standard","ZENVIVIA 6943 M-bus","ZENVIVIA 6944 Modbus"};
         #endregion
 
         #region 窗口控件通用变量
-        int t = 0;//select窗口勾选序号
-        int y = 0;//读一个选项框
+        static int t = 0;//select窗口勾选序号
+        static int y = 0;//读一个选项框
         int u = 0;//set窗口勾选序号
         string[] zhujiemian = new string[18];//chaosuduEDS.lang 主界面标题
         string[] readone = new string[31];//chaosuduEDS.lang 读一个窗口选项
@@ -146,7 +146,7 @@ namespace IEC1107C_4P
         private int intValue = -1;
 
         private List<byte> rcvBytes = new List<byte>();
-        private int s2t = 0;
+        private static int s2t = 0;
         private int isV = 0;
 
         private List<string> w_cmd = new List<string>();
@@ -200,7 +200,7 @@ namespace IEC1107C_4P
 
             // The logo is loaded from the config folder at start-up. A missing file throws here
             // and the form is not built.
-            panel1.BackgroundImage = Image.FromFile(localPath + "\\config\\logo.png");
+            panel1.BackgroundImage = Image.FromFile(Path.Combine(localPath, "config", "logo.png"));
             ChangeLang("English4");
             Control.CheckForIllegalCrossThreadCalls = false;//关闭跨线程检测
             // Removing the handler before adding it keeps exactly one subscription, because
