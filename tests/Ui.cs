@@ -2,12 +2,15 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Runtime.ExceptionServices;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using Xunit;
 
 [assembly: CollectionBehavior(CollectionBehavior.CollectionPerAssembly)]
+[assembly: AssemblyFixture(typeof(IEC1107C_4P.Tests.Ui.Shutdown))]
 
 namespace IEC1107C_4P.Tests
 {
@@ -21,25 +24,51 @@ namespace IEC1107C_4P.Tests
         public static readonly List<string> Messages = new List<string>();
         public static DialogResult MessageAnswer = DialogResult.OK;
         public static Action<Form> Dialog;
+        static int seen;
         static Control marshal;
+
+        /// <summary>
+        /// Mono 6.8 can crash at exit when it aborts the runner's last thread pool work item, a
+        /// Task.Delay, while that thread still has to ready the types involved: they are readied
+        /// before the first test.
+        /// </summary>
+        public sealed class Shutdown
+        {
+            public Shutdown()
+            {
+                RuntimeHelpers.RunClassConstructor(typeof(ThreadAbortException).TypeHandle);
+                Task.Delay(1).Wait();
+            }
+        }
 
         static void Start()
         {
+            Exception failure = null;
             ManualResetEvent ready = new ManualResetEvent(false);
             Thread thread = new Thread(() =>
             {
-                SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
-                marshal = new Control();
-                marshal.CreateControl();
-                System.Windows.Forms.Timer watcher = new System.Windows.Forms.Timer { Interval = 50 };
-                watcher.Tick += delegate { AnswerModal(); };
-                watcher.Start();
+                try
+                {
+                    SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+                    marshal = new Control();
+                    marshal.CreateControl();
+                    System.Windows.Forms.Timer watcher = new System.Windows.Forms.Timer { Interval = 50 };
+                    watcher.Tick += delegate { AnswerModal(); };
+                    watcher.Start();
+                }
+                catch (Exception e)
+                {
+                    failure = e;
+                }
                 ready.Set();
-                Application.Run();
+                if (failure == null)
+                    Application.Run();
             }) { IsBackground = true };
             thread.SetApartmentState(ApartmentState.STA);
             thread.Start();
             ready.WaitOne();
+            if (failure != null)
+                throw failure;
         }
 
         public static void Run(Action body)
@@ -51,6 +80,7 @@ namespace IEC1107C_4P.Tests
             marshal.BeginInvoke((MethodInvoker)delegate
             {
                 Messages.Clear();
+                seen = 0;
                 MessageAnswer = DialogResult.OK;
                 Dialog = null;
                 try { body(); }
@@ -79,9 +109,8 @@ namespace IEC1107C_4P.Tests
         /// <summary>Pumps messages until the next message box has been answered, and returns its text.</summary>
         public static string NextMessage(int milliseconds = 5000)
         {
-            int count = Messages.Count;
-            Until(() => Messages.Count > count, milliseconds);
-            return Messages[count];
+            Until(() => Messages.Count > seen, milliseconds);
+            return Messages[seen++];
         }
 
         static void AnswerModal()
