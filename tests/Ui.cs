@@ -25,6 +25,7 @@ namespace IEC1107C_4P.Tests
         public static DialogResult MessageAnswer = DialogResult.OK;
         public static Action<Form> Dialog;
         static int seen;
+        static Exception dialogError;
         static Control marshal;
 
         /// <summary>
@@ -81,12 +82,14 @@ namespace IEC1107C_4P.Tests
             {
                 Messages.Clear();
                 seen = 0;
+                dialogError = null;
                 MessageAnswer = DialogResult.OK;
                 Dialog = null;
                 try { body(); }
                 catch (Exception e) { error = e; }
                 foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
                     form.Close();
+                error = error ?? dialogError;
                 done.Set();
             });
             done.WaitOne();
@@ -125,8 +128,13 @@ namespace IEC1107C_4P.Tests
                 }
                 else if (Dialog != null && form.Tag == null)
                 {
+                    // Posted, not run here: the timer does not tick again while its handler runs.
                     form.Tag = "answered";
-                    Dialog(form);
+                    marshal.BeginInvoke((MethodInvoker)delegate
+                    {
+                        try { Dialog(form); }
+                        catch (Exception e) { dialogError = e; form.Close(); }
+                    });
                 }
             }
         }
