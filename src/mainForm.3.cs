@@ -4,6 +4,7 @@ using System.Data;
 using System.Drawing;
 using System.IO;
 using System.IO.Ports;
+using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using System;
@@ -1042,18 +1043,7 @@ namespace IEC1107C_4P
 
         private static bool byteEquals(byte[] a, byte[] b)
         {
-            if (a.Length != b.Length)
-            {
-                return false;
-            }
-            for (int i = 0; i < a.Length; i++)
-            {
-                if (a[i] != b[i])
-                {
-                    return false;
-                }
-            }
-            return true;
+            return a.SequenceEqual(b);
         }
 
         /// <summary>

@@ -32,5 +32,26 @@ namespace IEC1107C_4P.Tests
                 }
             });
         }
+
+        [Fact]
+        public void AnotherProgramShowsItAsADialog()
+        {
+            Ui.Run(() =>
+            {
+                using (MeterLink meter = new MeterLink("AB", 10))
+                {
+                    mainForm form = new mainForm(new[] { "model 0", "model 1", "model 2", "model 3", "model 4", "model 5" });
+                    Ui.Dialog = dialog =>
+                    {
+                        Ui.Get<ComboBox>(form, "serialPort_cbb").SelectedItem = meter.Port;
+                        Ui.Click(form, "serialConn_btn");
+                        Ui.Click(form, "getadd_btn");
+                        Ui.Until(() => Ui.Get<Label>(form, "type_lb").Text == "model 1");
+                        Ui.Click(form, "button1");
+                    };
+                    Assert.Equal(DialogResult.Yes, form.ShowDialog());
+                }
+            });
+        }
     }
 }

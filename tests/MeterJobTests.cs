@@ -13,7 +13,7 @@ namespace IEC1107C_4P.Tests
     /// </summary>
     public class MeterJobTests
     {
-        static string[] Texts(mainForm form, string name)
+        internal static string[] Texts(mainForm form, string name)
         {
             return Ui.Get<string[]>(form, name);
         }

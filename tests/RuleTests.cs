@@ -11,11 +11,6 @@ namespace IEC1107C_4P.Tests
     /// </summary>
     public class RuleTests
     {
-        static string[] Texts(mainForm form, string name)
-        {
-            return Ui.Get<string[]>(form, name);
-        }
-
         /// <summary>Hands one reply to DataProcess as if it arrived in the given flow.</summary>
         static void Reply(mainForm form, int flow, byte[] reply)
         {
@@ -31,7 +26,7 @@ namespace IEC1107C_4P.Tests
                 using (MeterLink meter = new MeterLink("BS", 1))
                 {
                     mainForm form = meter.Identify();
-                    string[] readone = Texts(form, "readone");
+                    string[] readone = MeterJobTests.Texts(form, "readone");
                     Assert.Equal(readone[0] + "\rT1  0006300.75 kWh,\nT2  0006600.75 kWh\r", MeterJobTests.ReadOnce(form, readone[0]));
                     Assert.Contains("\rL1:  0.98\rL2:  0.95\rL3:  0.90\r", MeterJobTests.ReadOnce(form, readone[16]));
                     Assert.Equal(readone[21] + ":  100:5", MeterJobTests.ReadOnce(form, readone[21]));
@@ -40,7 +35,7 @@ namespace IEC1107C_4P.Tests
                 using (MeterLink meter = new MeterLink("BS", 9))
                 {
                     mainForm form = meter.Identify();
-                    string[] readone = Texts(form, "readone");
+                    string[] readone = MeterJobTests.Texts(form, "readone");
                     Assert.EndsWith("\nTotal  0012901.50 kWh\r", MeterJobTests.ReadOnce(form, readone[0]));
                     Assert.EndsWith("\rL1:  0.980\rL2:  0.950\rL3:  0.900", MeterJobTests.ReadOnce(form, readone[16]));
                     Assert.Equal(readone[21] + ":  000100", MeterJobTests.ReadOnce(form, readone[21]));
@@ -59,13 +54,13 @@ namespace IEC1107C_4P.Tests
                 form.Show();
                 byte[] reply = Encoding.ASCII.GetBytes("\u000210=0(230.1,229.6,231.2)\u0003\u0000");
                 Reply(form, 2, reply);
-                Assert.Equal(Texts(form, "zhuBack")[16], Ui.NextMessage());
+                Assert.Equal(MeterJobTests.Texts(form, "zhuBack")[16], Ui.NextMessage());
                 Ui.Set(form, "t", 13);
                 Reply(form, 4, reply);
-                Assert.Equal(Texts(form, "readmore")[6] + " " + Texts(form, "zhuBack")[31], Ui.NextMessage());
+                Assert.Equal(MeterJobTests.Texts(form, "readmore")[6] + " " + MeterJobTests.Texts(form, "zhuBack")[31], Ui.NextMessage());
                 Ui.Set(form, "y", 13);
                 Reply(form, 8, reply);
-                Assert.Equal(Texts(form, "zhuBack")[35], Ui.NextMessage());
+                Assert.Equal(MeterJobTests.Texts(form, "zhuBack")[35], Ui.NextMessage());
                 Assert.Equal(0, Ui.Get<int>(form, "flowNo"));
                 Assert.Equal("", Ui.Get<RichTextBox>(form, "returnDataBox").Text);
             });
@@ -80,7 +75,7 @@ namespace IEC1107C_4P.Tests
                 {
                     mainForm form = meter.Connect();
                     Ui.Click(form, "getadd_btn");
-                    Assert.Equal(Texts(form, "zhuBack")[14], Ui.NextMessage());
+                    Assert.Equal(MeterJobTests.Texts(form, "zhuBack")[14], Ui.NextMessage());
                     Assert.True(Ui.Get<Button>(form, "read_1_btn").Enabled);
                 }
                 using (MeterLink meter = new MeterLink("2P"))
@@ -89,9 +84,9 @@ namespace IEC1107C_4P.Tests
                     Ui.Click(form, "getadd_btn");
                     Assert.Equal("This is 2P meter!", Ui.NextMessage());
                     Reply(form, 1, Encoding.ASCII.GetBytes("/2P\r\n"));
-                    Assert.Equal(Texts(form, "zhuBack")[15], Ui.NextMessage());
+                    Assert.Equal(MeterJobTests.Texts(form, "zhuBack")[15], Ui.NextMessage());
                     Reply(form, 9, Encoding.ASCII.GetBytes("/1P\r\n"));
-                    Assert.Equal(Texts(form, "zhuBack")[14], Ui.NextMessage());
+                    Assert.Equal(MeterJobTests.Texts(form, "zhuBack")[14], Ui.NextMessage());
                 }
             });
         }
@@ -104,7 +99,7 @@ namespace IEC1107C_4P.Tests
                 using (MeterLink meter = new MeterLink("AB", 10))
                 {
                     mainForm form = meter.Identify();
-                    string[] sets = Texts(form, "sets"), zhuBack = Texts(form, "zhuBack");
+                    string[] sets = MeterJobTests.Texts(form, "sets"), zhuBack = MeterJobTests.Texts(form, "zhuBack");
                     Ui.Get<TextBox>(form, "password_edt").Text = "00000000";
                     Assert.Equal(zhuBack[6], MeterJobTests.Write(form, sets[0], "1234567"));
                     Assert.Equal(zhuBack[6], MeterJobTests.Write(form, sets[0], "99999999"));
