@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Drawing;
 using System.IO;
 using System.Linq;
@@ -319,14 +318,7 @@ namespace IEC1107C_4P.Tests
                         name.Text = path;
                         ((Button)dialog.AcceptButton).PerformClick();
                     };
-                    try
-                    {
-                        Ui.Click(form, "DataSave");
-                    }
-                    catch (Win32Exception)
-                    {
-                        // Mono cannot open a document with its program, the last step of Savemethod.
-                    }
+                    Ui.Click(form, "DataSave");
                     Assert.Equal(string.Concat(shown.Split('\n').Select(line => line + System.Environment.NewLine)), File.ReadAllText(path));
                     File.Delete(path);
 
