@@ -211,14 +211,14 @@ namespace IEC1107C_4P
                 write_btn.Visible = false;
                 sooutput_cb.Visible = false;
                 // The port is closed before the display dialog opens and reopened whichever way
-                // the dialog ends. If the address is invalid, the port stays closed here.
-                serialport.Close();
+                // the dialog ends. If the address is invalid, no dialog opens and the port stays open.
                 if (address_edt.Text.Length != 8)
                 {
                     System.Windows.Forms.MessageBox.Show(zhuBack[10]);
                 }
                 else
                 {
+                    serialport.Close();
                     displ = new Display(rec_lab.Text, serialPort_cbb.Text, address_edt.Text, ChVer(),TypeStr);
                     if (displ.ShowDialog() == DialogResult.OK)
                     {
@@ -683,14 +683,15 @@ namespace IEC1107C_4P
             // Creating and closing the file first leaves an empty file at the path, so the writer
             // below always starts from zero length even if a longer file existed.
             System.IO.File.Create(path).Close();
-            System.IO.StreamWriter writer = new StreamWriter(path);
-            writer.Write("");
-            for (int i = 0; i < str.Length; i++)
+            using (System.IO.StreamWriter writer = new StreamWriter(path))
             {
+                writer.Write("");
+                for (int i = 0; i < str.Length; i++)
+                {
 
-                writer.WriteLine(str[i], System.Text.Encoding.UTF7);
+                    writer.WriteLine(str[i]);
+                }
             }
-            writer.Close();
 
             // Once written, the file is handed to the shell, which opens it in whatever program is
             // registered for .txt files.

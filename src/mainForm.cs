@@ -160,15 +160,17 @@ namespace IEC1107C_4P
             List<Control> lstC = SFclass.S().FindAllControls(this);
             // 保存窗口的字体和大小,用于在改变系统DPI之后(会同时改变资源管理器和文件夹的字体大小)
             // 通过比较现有大小和原来大小改变控件的字体大小
+            System.Drawing.Graphics graphics = this.CreateGraphics();
             foreach (Control ctrl in lstC)
             {
                 // Scales each font by defDPI / current DPI so text keeps its designed size when
                 // Windows scaling changes. Example: a 9 pt font with defDPI 96 on a 120 DPI screen
                 // becomes 9 × 96 / 120 = 7.2 pt.
-                float newsize = ctrl.Font.SizeInPoints * SFclass.S().defDPI / this.CreateGraphics().DpiX;
+                float newsize = ctrl.Font.SizeInPoints * SFclass.S().defDPI / graphics.DpiX;
                 ctrl.Font = new System.Drawing.Font(ctrl.Font.Name, newsize, ctrl.Font.Style, ctrl.Font.Unit,
                                                 ctrl.Font.GdiCharSet);
             }
+            graphics.Dispose();
             IniSoft();
         }
 
@@ -180,12 +182,14 @@ namespace IEC1107C_4P
             // 保存窗口的字体和大小,用于在改变系统DPI之后(会同时改变资源管理器和文件夹的字体大小)
             // 通过比较现有大小和原来大小改变控件的字体大小
             List<Control> lstC = SFclass.S().FindAllControls(this);
+            System.Drawing.Graphics graphics = this.CreateGraphics();
             foreach (Control ctrl in lstC)
             {
-                float newsize = ctrl.Font.SizeInPoints * SFclass.S().defDPI / this.CreateGraphics().DpiX;
+                float newsize = ctrl.Font.SizeInPoints * SFclass.S().defDPI / graphics.DpiX;
                 ctrl.Font = new System.Drawing.Font(ctrl.Font.Name, newsize, ctrl.Font.Style, ctrl.Font.Unit,
                                                 ctrl.Font.GdiCharSet);
             }
+            graphics.Dispose();
             IniSoft();
         }
         /// <summary>
@@ -569,11 +573,11 @@ namespace IEC1107C_4P
         {
             cs = 0;
             shibie_1P4P();//识别1P4P模块
-            // The list is emptied before the dialog is shown, so Cancel leaves no commands
-            // selected while the old text stays in the box.
-            t_cmd.Clear();
+            // The list is emptied only when the dialog ends with OK, so Cancel keeps the commands
+            // that the box lists.
             if (select.ShowDialog() == DialogResult.OK)
             {
+                t_cmd.Clear();
                 richTextBox1.Text = zhuBack[9];
                 int i = 1;//列出勾选的内容
                 richTextBox1.Text = string.Empty;

@@ -60,6 +60,14 @@ namespace IEC1107C_4P.Tests
                 using (MeterLink meter = new MeterLink("AS", 10))
                 {
                     mainForm form = meter.Identify();
+                    string[] zhuBack = Ui.Get<string[]>(form, "zhuBack");
+                    Label address = Ui.Get<Label>(form, "address_edt");
+                    address.Text = "Waiting...";
+                    Assert.Equal(DialogResult.None, ChooseDisplaySetting(form, null));
+                    Assert.Equal(zhuBack[10], Ui.NextMessage());
+                    address.Text = "12345678";
+                    Ui.Get<ComboBox>(form, "comboBox1").SelectedIndex = 0;
+
                     DialogResult result = ChooseDisplaySetting(form, dialog =>
                     {
                         Ui.Get<FlowLayoutPanel>(dialog, "items_pnl").Controls.Cast<CheckBox>().First().Checked = false;
@@ -70,7 +78,6 @@ namespace IEC1107C_4P.Tests
                         Ui.Click(dialog, "Cancel_btn");
                     });
                     Assert.Equal(DialogResult.Cancel, result);
-                    string[] zhuBack = Ui.Get<string[]>(form, "zhuBack");
                     Assert.StartsWith(zhuBack[54] + ":  1  " + zhuBack[24], MeterJobTests.ReadOnce(form, Ui.Get<string[]>(form, "readone")[24]));
                 }
             });

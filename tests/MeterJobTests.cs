@@ -157,6 +157,11 @@ namespace IEC1107C_4P.Tests
                     Assert.Contains("Powerdown Count: 0003", data);
                     Assert.Contains("Quadrant: Total: 1, L1: 1", data);
                     Assert.Empty(Ui.Messages);
+
+                    Ui.Get<Form>(form, "select").Tag = null;
+                    Ui.Dialog = dialog => ((Button)dialog.CancelButton).PerformClick();
+                    Ui.Click(form, "choose_btn");
+                    Assert.Equal(34, Ui.Get<List<int>>(form, "t_cmd").Count);
                 }
             });
         }
