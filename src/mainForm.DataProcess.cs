@@ -82,8 +82,7 @@ namespace IEC1107C_4P
 				};
 				// byteEquals compares whole replies, so a reply with extra or missing bytes counts
 				// as unrecognised and ends in the generic failure message.
-				bool flag = byteEquals(b_AS, readbuffer) || byteEquals(b_AD, readbuffer) || byteEquals(b_AB, readbuffer) || byteEquals(b_BS, readbuffer) || byteEquals(b_BD, readbuffer) || byteEquals(b_BB, readbuffer);
-				if (flag)
+				if (byteEquals(b_AS, readbuffer) || byteEquals(b_AD, readbuffer) || byteEquals(b_AB, readbuffer) || byteEquals(b_BS, readbuffer) || byteEquals(b_BD, readbuffer) || byteEquals(b_BB, readbuffer))
 				{
 					// The type label, s2t and isV are only refreshed when Raddr is 1. In other
 					// modes the values from an earlier identification stay in force.
@@ -138,22 +137,19 @@ namespace IEC1107C_4P
 				{
 					// This pattern gets its own message, distinct from an unrecognised reply. Both
 					// branches still end the flow the same way.
-					bool flag2 = byteEquals(b_err4P, readbuffer);
-					if (flag2)
+					if (byteEquals(b_err4P, readbuffer))
 					{
 						this.Ctrl_Btn(true);
 						flowNo = 0;
 						// cl records which timer guards the current exchange: 0 for timerOut, 1
 						// for timer1. Only that timer is stopped.
-						bool flag3 = mainForm.cl == 0;
-						if (flag3)
+						if (mainForm.cl == 0)
 						{
 							this.timerOut.Stop();
 						}
 						else
 						{
-							bool flag4 = mainForm.cl == 1;
-							if (flag4)
+							if (mainForm.cl == 1)
 							{
 								this.timer1.Stop();
 							}
@@ -164,15 +160,13 @@ namespace IEC1107C_4P
 					{
 						this.Ctrl_Btn(true);
 						flowNo = 0;
-						bool flag5 = mainForm.cl == 0;
-						if (flag5)
+						if (mainForm.cl == 0)
 						{
 							this.timerOut.Stop();
 						}
 						else
 						{
-							bool flag6 = mainForm.cl == 1;
-							if (flag6)
+							if (mainForm.cl == 1)
 							{
 								this.timer1.Stop();
 							}
@@ -211,15 +205,13 @@ namespace IEC1107C_4P
 			{
 				this.Ctrl_Btn(true);
 				flowNo = 0;
-				bool flag7 = mainForm.cl == 0;
-				if (flag7)
+				if (mainForm.cl == 0)
 				{
 					this.timerOut.Stop();
 				}
 				else
 				{
-					bool flag8 = mainForm.cl == 1;
-					if (flag8)
+					if (mainForm.cl == 1)
 					{
 						this.timer1.Stop();
 					}
@@ -233,7 +225,6 @@ namespace IEC1107C_4P
 				string str1;
 				string str2;
 				string str3;
-				bool flag9;
 				// Parsing happens only when the XOR checksum matches. On mismatch the else branch
 				// shows a per-register error and returns without taking the next queued command.
 				if (this.XOR(readbuffer, readbuffer.Length - 1) == readbuffer[readbuffer.Length - 1])
@@ -244,13 +235,11 @@ namespace IEC1107C_4P
 					// offsets add them up. Example: commas at 16, 27 and 38 give indexx 16, indexy
 					// 10 and indexz 10.
 					indexx = str1.IndexOf(",");
-					flag9 = indexx != -1;
-					if (flag9)
+					if (indexx != -1)
 					{
 						str2 = str1.Substring(indexx + 1);
 						indexy = str2.IndexOf(",");
-						flag9 = indexy != -1;
-						if (flag9)
+						if (indexy != -1)
 						{
 							str3 = str1.Substring(indexx + 1 + indexy + 1);
 							indexz = str3.IndexOf(",");
@@ -273,8 +262,7 @@ namespace IEC1107C_4P
 						{
 							// ChVer 1 replies carry two tariffs. Versions 2 to 10 also carry a
 							// total. Any other version appends nothing.
-							bool flag10 = chver1 >= 2 && chver1 <= 10;
-							if (flag10)
+							if (chver1 >= 2 && chver1 <= 10)
 							{
 								// The separator after T2 sits at indexx+1+(indexx-6) = 2*indexx-5,
 								// and the total begins one byte later. With indexx 16, the
@@ -293,8 +281,7 @@ namespace IEC1107C_4P
 						}
 						else
 						{
-							bool flag11 = chver2 >= 2 && chver2 <= 10;
-							if (flag11)
+							if (chver2 >= 2 && chver2 <= 10)
 							{
 								this.returnDataBox.AppendText(this.readmore[1] + " " + this.select.groupBox1.Text + "\rT1:  " + Encoding.ASCII.GetString(readbuffer, 6, indexx - 6) + " kWh" + Encoding.ASCII.GetString(readbuffer, indexx, 1) + "\nT2:  " + Encoding.ASCII.GetString(readbuffer, indexx + 1, indexx - 6) + " kWh" + Encoding.ASCII.GetString(readbuffer, 2 * indexx - 5, 1) + "\nTotal:  " + Encoding.ASCII.GetString(readbuffer, 2 * indexx - 4, indexx - 6) + " kWh\r");
 							}
@@ -313,8 +300,7 @@ namespace IEC1107C_4P
 						}
 						else
 						{
-							bool flag12 = chver3 >= 2 && chver3 <= 10;
-							if (flag12)
+							if (chver3 >= 2 && chver3 <= 10)
 							{
 								// For versions 2 to 10, the per-phase text is held in strtemp. A
 								// second request is issued for the phase total, which gets
@@ -375,8 +361,7 @@ namespace IEC1107C_4P
 						}
 						else
 						{
-							bool flag13 = chver4 >= 2 && chver4 <= 10;
-							if (flag13)
+							if (chver4 >= 2 && chver4 <= 10)
 							{
 								this.strtemp = string.Concat(new string[]
 								{
@@ -425,8 +410,7 @@ namespace IEC1107C_4P
 						}
 						else
 						{
-							bool flag14 = chver5 >= 2 && chver5 <= 10;
-							if (flag14)
+							if (chver5 >= 2 && chver5 <= 10)
 							{
 								this.strtemp = string.Concat(new string[]
 								{
@@ -480,8 +464,7 @@ namespace IEC1107C_4P
 						}
 						else
 						{
-							bool flag15 = chver6 >= 2 && chver6 <= 10;
-							if (flag15)
+							if (chver6 >= 2 && chver6 <= 10)
 							{
 								this.returnDataBox.AppendText(this.readmore[0] + " " + this.select.groupBox2.Text + "\rT1:  " + Encoding.ASCII.GetString(readbuffer, 6, indexx - 6) + " kVarh" + Encoding.ASCII.GetString(readbuffer, indexx, 1) + "\nT2:  " + Encoding.ASCII.GetString(readbuffer, indexx + 1, indexx - 6) + " kVarh" + Encoding.ASCII.GetString(readbuffer, 2 * indexx - 5, 1) + "\nTotal:  " + Encoding.ASCII.GetString(readbuffer, 2 * indexx - 4, indexx - 6) + " kVarh\r");
 							}
@@ -497,8 +480,7 @@ namespace IEC1107C_4P
 						}
 						else
 						{
-							bool flag16 = chver7 >= 2 && chver7 <= 10;
-							if (flag16)
+							if (chver7 >= 2 && chver7 <= 10)
 							{
 								this.returnDataBox.AppendText(this.readmore[1] + " " + this.select.groupBox2.Text + "\rT1:  " + Encoding.ASCII.GetString(readbuffer, 6, indexx - 6) + " kVarh" + Encoding.ASCII.GetString(readbuffer, indexx, 1) + "\nT2:  " + Encoding.ASCII.GetString(readbuffer, indexx + 1, indexx - 6) + " kVarh" + Encoding.ASCII.GetString(readbuffer, 2 * indexx - 5, 1) + "\nTotal  " + Encoding.ASCII.GetString(readbuffer, 2 * indexx - 4, indexx - 6) + " kVarh\r");
 							}
@@ -514,8 +496,7 @@ namespace IEC1107C_4P
 						}
 						else
 						{
-							bool flag17 = chver8 >= 2 && chver8 <= 10;
-							if (flag17)
+							if (chver8 >= 2 && chver8 <= 10)
 							{
 								this.strtemp = string.Concat(new string[]
 								{
@@ -564,8 +545,7 @@ namespace IEC1107C_4P
 						}
 						else
 						{
-							bool flag18 = chver9 >= 2 && chver9 <= 10;
-							if (flag18)
+							if (chver9 >= 2 && chver9 <= 10)
 							{
 								this.strtemp = string.Concat(new string[]
 								{
@@ -614,8 +594,7 @@ namespace IEC1107C_4P
 						}
 						else
 						{
-							bool flag19 = chver10 >= 2 && chver10 <= 10;
-							if (flag19)
+							if (chver10 >= 2 && chver10 <= 10)
 							{
 								this.strtemp = string.Concat(new string[]
 								{
@@ -709,8 +688,7 @@ namespace IEC1107C_4P
 						}
 						else
 						{
-							bool flag20 = chver11 >= 2 && chver11 <= 10;
-							if (flag20)
+							if (chver11 >= 2 && chver11 <= 10)
 							{
 								this.returnDataBox.AppendText(this.readmore[10] + "\r" + this.readmore[5] + ":  " + Encoding.ASCII.GetString(readbuffer, 6, indexx - 6) + "\rL1:  " + Encoding.ASCII.GetString(readbuffer, indexx + 1, indexx - 6) + "\rL2:  " + Encoding.ASCII.GetString(readbuffer, indexx + 1 + indexy + 1, indexx - 6) + "\rL3:  " + Encoding.ASCII.GetString(readbuffer, indexx + 1 + indexy + 1 + indexz + 1, indexx - 6) + "\r");
 							}
@@ -729,43 +707,37 @@ namespace IEC1107C_4P
 						}
 						else
 						{
-							bool flag21 = int.Parse(Encoding.ASCII.GetString(readbuffer, 6, 2)) == 4;
-							if (flag21)
+							if (int.Parse(Encoding.ASCII.GetString(readbuffer, 6, 2)) == 4)
 							{
 								this.returnDataBox.AppendText(this.readmore[12] + "\r" + Encoding.ASCII.GetString(readbuffer, 6, 2) + "       " + this.zhuBack[18] + "\r");
 							}
 							else
 							{
-								bool flag22 = int.Parse(Encoding.ASCII.GetString(readbuffer, 6, 2)) == 5;
-								if (flag22)
+								if (int.Parse(Encoding.ASCII.GetString(readbuffer, 6, 2)) == 5)
 								{
 									this.returnDataBox.AppendText(this.readmore[12] + "\r" + Encoding.ASCII.GetString(readbuffer, 6, 2) + "       " + this.zhuBack[19] + "\r");
 								}
 								else
 								{
-									bool flag23 = int.Parse(Encoding.ASCII.GetString(readbuffer, 6, 2)) == 6;
-									if (flag23)
+									if (int.Parse(Encoding.ASCII.GetString(readbuffer, 6, 2)) == 6)
 									{
 										this.returnDataBox.AppendText(this.readmore[12] + "\r" + Encoding.ASCII.GetString(readbuffer, 6, 2) + "       " + this.zhuBack[20] + "\r");
 									}
 									else
 									{
-										bool flag24 = int.Parse(Encoding.ASCII.GetString(readbuffer, 6, 2)) == 9;
-										if (flag24)
+										if (int.Parse(Encoding.ASCII.GetString(readbuffer, 6, 2)) == 9)
 										{
 											this.returnDataBox.AppendText(this.readmore[12] + "\r" + Encoding.ASCII.GetString(readbuffer, 6, 2) + "       " + this.zhuBack[21] + "(register and LED not cummulated)\r");
 										}
 										else
 										{
-											bool flag25 = int.Parse(Encoding.ASCII.GetString(readbuffer, 6, 2)) == 10;
-											if (flag25)
+											if (int.Parse(Encoding.ASCII.GetString(readbuffer, 6, 2)) == 10)
 											{
 												this.returnDataBox.AppendText(this.readmore[12] + "\r" + Encoding.ASCII.GetString(readbuffer, 6, 2) + "       " + this.zhuBack[21] + " (register and LED cummulated by actual flow calculation)\r");
 											}
 											else
 											{
-												bool flag26 = int.Parse(Encoding.ASCII.GetString(readbuffer, 6, 2)) == 11;
-												if (flag26)
+												if (int.Parse(Encoding.ASCII.GetString(readbuffer, 6, 2)) == 11)
 												{
 													this.returnDataBox.AppendText(this.readmore[12] + "\r" + Encoding.ASCII.GetString(readbuffer, 6, 2) + "       " + this.zhuBack[21] + "(not cummulated, LED flashes cummulated)\r");
 												}
@@ -836,36 +808,31 @@ namespace IEC1107C_4P
 						}
 						else
 						{
-							bool flag27 = int.Parse(Encoding.ASCII.GetString(readbuffer, 6, 1)) == 2;
-							if (flag27)
+							if (int.Parse(Encoding.ASCII.GetString(readbuffer, 6, 1)) == 2)
 							{
 								this.returnDataBox.AppendText(this.readmore[18] + ":  4800\r");
 							}
 							else
 							{
-								bool flag28 = int.Parse(Encoding.ASCII.GetString(readbuffer, 6, 1)) == 3;
-								if (flag28)
+								if (int.Parse(Encoding.ASCII.GetString(readbuffer, 6, 1)) == 3)
 								{
 									this.returnDataBox.AppendText(this.readmore[18] + ":  2400\r");
 								}
 								else
 								{
-									bool flag29 = int.Parse(Encoding.ASCII.GetString(readbuffer, 6, 1)) == 4;
-									if (flag29)
+									if (int.Parse(Encoding.ASCII.GetString(readbuffer, 6, 1)) == 4)
 									{
 										this.returnDataBox.AppendText(this.readmore[18] + ":  1200\r");
 									}
 									else
 									{
-										bool flag30 = int.Parse(Encoding.ASCII.GetString(readbuffer, 6, 1)) == 5;
-										if (flag30)
+										if (int.Parse(Encoding.ASCII.GetString(readbuffer, 6, 1)) == 5)
 										{
 											this.returnDataBox.AppendText(this.readmore[18] + ":  600\r");
 										}
 										else
 										{
-											bool flag31 = int.Parse(Encoding.ASCII.GetString(readbuffer, 6, 1)) == 6;
-											if (flag31)
+											if (int.Parse(Encoding.ASCII.GetString(readbuffer, 6, 1)) == 6)
 											{
 												this.returnDataBox.AppendText(this.readmore[18] + ":  300\r");
 											}
@@ -929,22 +896,19 @@ namespace IEC1107C_4P
 					case 29:
 					{
 						string A = Encoding.ASCII.GetString(readbuffer, 6, 1);
-						bool flag32 = A == "0";
-						if (flag32)
+						if (A == "0")
 						{
 							this.returnDataBox.AppendText(this.readmore[22] + ": " + this.zhuBack[32] + "\r");
 						}
 						else
 						{
-							bool flag33 = A == "1";
-							if (flag33)
+							if (A == "1")
 							{
 								this.returnDataBox.AppendText(this.readmore[22] + ": " + this.zhuBack[33] + "\r");
 							}
 							else
 							{
-								bool flag34 = A == "2";
-								if (flag34)
+								if (A == "2")
 								{
 									this.returnDataBox.AppendText(this.readmore[22] + ": " + this.zhuBack[34] + "\r");
 								}
@@ -955,22 +919,19 @@ namespace IEC1107C_4P
 					case 30:
 					{
 						string A2 = Encoding.ASCII.GetString(readbuffer, 6, 1);
-						bool flag35 = A2 == "1";
-						if (flag35)
+						if (A2 == "1")
 						{
 							this.returnDataBox.AppendText(this.readmore[23] + ":  " + this.zhuBack[55] + "\r");
 						}
 						else
 						{
-							bool flag36 = A2 == "2";
-							if (flag36)
+							if (A2 == "2")
 							{
 								this.returnDataBox.AppendText(this.readmore[23] + ":  " + this.zhuBack[56] + "\r");
 							}
 							else
 							{
-								bool flag37 = A2 == "3";
-								if (flag37)
+								if (A2 == "3")
 								{
 									this.returnDataBox.AppendText(this.readmore[23] + ":  Odd\r");
 								}
@@ -1133,8 +1094,7 @@ namespace IEC1107C_4P
 				// tt_cmd is a FIFO of register codes for a multi-register read. The next code is
 				// taken only after the current reply is shown. An empty queue leaves the flow
 				// ended.
-				bool flag38 = this.tt_cmd.Count > 0;
-				if (flag38)
+				if (this.tt_cmd.Count > 0)
 				{
 					mainForm.t = this.tt_cmd[0];
 					this.tt_cmd.RemoveAt(0);
@@ -1211,8 +1171,7 @@ namespace IEC1107C_4P
 					13,
 					10
 				};
-				bool flag39 = byteEquals(b_AS2, readbuffer) || byteEquals(b_AD2, readbuffer) || byteEquals(b_AB2, readbuffer) || byteEquals(b_BS2, readbuffer) || byteEquals(b_BD2, readbuffer) || byteEquals(b_BB2, readbuffer);
-				if (flag39)
+				if (byteEquals(b_AS2, readbuffer) || byteEquals(b_AD2, readbuffer) || byteEquals(b_AB2, readbuffer) || byteEquals(b_BS2, readbuffer) || byteEquals(b_BD2, readbuffer) || byteEquals(b_BB2, readbuffer))
 				{
 					if (mainForm.Raddr == 1)
 					{
@@ -1261,20 +1220,17 @@ namespace IEC1107C_4P
 				{
 					// The 2P pattern is tested before the 4P error pattern. Each gets its own
 					// message.
-					bool flag40 = byteEquals(b_err2P, readbuffer);
-					if (flag40)
+					if (byteEquals(b_err2P, readbuffer))
 					{
 						this.Ctrl_Btn(true);
 						flowNo = 0;
-						bool flag41 = mainForm.cl == 0;
-						if (flag41)
+						if (mainForm.cl == 0)
 						{
 							this.timerOut.Stop();
 						}
 						else
 						{
-							bool flag42 = mainForm.cl == 1;
-							if (flag42)
+							if (mainForm.cl == 1)
 							{
 								this.timer1.Stop();
 							}
@@ -1283,20 +1239,17 @@ namespace IEC1107C_4P
 					}
 					else
 					{
-						bool flag43 = byteEquals(b_err4P2, readbuffer);
-						if (flag43)
+						if (byteEquals(b_err4P2, readbuffer))
 						{
 							this.Ctrl_Btn(true);
 							flowNo = 0;
-							bool flag44 = mainForm.cl == 0;
-							if (flag44)
+							if (mainForm.cl == 0)
 							{
 								this.timerOut.Stop();
 							}
 							else
 							{
-								bool flag45 = mainForm.cl == 1;
-								if (flag45)
+								if (mainForm.cl == 1)
 								{
 									this.timer1.Stop();
 								}
@@ -1307,15 +1260,13 @@ namespace IEC1107C_4P
 						{
 							this.Ctrl_Btn(true);
 							flowNo = 0;
-							bool flag46 = mainForm.cl == 0;
-							if (flag46)
+							if (mainForm.cl == 0)
 							{
 								this.timerOut.Stop();
 							}
 							else
 							{
-								bool flag47 = mainForm.cl == 1;
-								if (flag47)
+								if (mainForm.cl == 1)
 								{
 									this.timer1.Stop();
 								}
@@ -1354,15 +1305,13 @@ namespace IEC1107C_4P
 			{
 				this.Ctrl_Btn(true);
 				flowNo = 0;
-				bool flag48 = mainForm.cl == 0;
-				if (flag48)
+				if (mainForm.cl == 0)
 				{
 					this.timerOut.Stop();
 				}
 				else
 				{
-					bool flag49 = mainForm.cl == 1;
-					if (flag49)
+					if (mainForm.cl == 1)
 					{
 						this.timer1.Stop();
 					}
@@ -1373,18 +1322,15 @@ namespace IEC1107C_4P
 				string str4;
 				string str5;
 				string str6;
-				bool flag50;
 				if (this.XOR(readbuffer, readbuffer.Length - 1) == readbuffer[readbuffer.Length - 1])
 				{
 					str4 = Encoding.ASCII.GetString(readbuffer);
 					indexx2 = str4.IndexOf(",");
-					flag50 = indexx2 != -1;
-					if (flag50)
+					if (indexx2 != -1)
 					{
 						str5 = str4.Substring(indexx2 + 1);
 						indexy2 = str5.IndexOf(",");
-						flag50 = indexy2 != -1;
-						if (flag50)
+						if (indexy2 != -1)
 						{
 							str6 = str4.Substring(indexx2 + 1 + indexy2 + 1);
 							indexz2 = str6.IndexOf(",");
@@ -1401,8 +1347,7 @@ namespace IEC1107C_4P
 						}
 						else
 						{
-							bool flag51 = chver12 >= 2 && chver12 <= 10;
-							if (flag51)
+							if (chver12 >= 2 && chver12 <= 10)
 							{
 								this.returnDataBox.AppendText(this.readone[0] + "\rT1  " + Encoding.ASCII.GetString(readbuffer, 6, indexx2 - 6) + " kWh" + Encoding.ASCII.GetString(readbuffer, indexx2, 1) + "\nT2  " + Encoding.ASCII.GetString(readbuffer, indexx2 + 1, indexx2 - 6) + " kWh" + Encoding.ASCII.GetString(readbuffer, 2 * indexx2 - 5, 1) + "\nTotal  " + Encoding.ASCII.GetString(readbuffer, 2 * indexx2 - 4, indexx2 - 6) + " kWh\r");
 							}
@@ -1418,8 +1363,7 @@ namespace IEC1107C_4P
 						}
 						else
 						{
-							bool flag52 = chver13 >= 2 && chver13 <= 10;
-							if (flag52)
+							if (chver13 >= 2 && chver13 <= 10)
 							{
 								this.returnDataBox.AppendText(this.readone[1] + "\rT1  " + Encoding.ASCII.GetString(readbuffer, 6, indexx2 - 6) + " kWh" + Encoding.ASCII.GetString(readbuffer, indexx2, 1) + "\nT2  " + Encoding.ASCII.GetString(readbuffer, indexx2 + 1, indexx2 - 6) + " kWh" + Encoding.ASCII.GetString(readbuffer, 2 * indexx2 - 5, 1) + "\nTotal  " + Encoding.ASCII.GetString(readbuffer, 2 * indexx2 - 4, indexx2 - 6) + " kWh\r");
 							}
@@ -1435,8 +1379,7 @@ namespace IEC1107C_4P
 						}
 						else
 						{
-							bool flag53 = chver14 >= 2 && chver14 <= 10;
-							if (flag53)
+							if (chver14 >= 2 && chver14 <= 10)
 							{
 								this.strtemp = string.Concat(new string[]
 								{
@@ -1487,8 +1430,7 @@ namespace IEC1107C_4P
 						}
 						else
 						{
-							bool flag54 = chver15 >= 2 && chver15 <= 10;
-							if (flag54)
+							if (chver15 >= 2 && chver15 <= 10)
 							{
 								this.strtemp = string.Concat(new string[]
 								{
@@ -1536,8 +1478,7 @@ namespace IEC1107C_4P
 						}
 						else
 						{
-							bool flag55 = chver16 >= 2 && chver16 <= 10;
-							if (flag55)
+							if (chver16 >= 2 && chver16 <= 10)
 							{
 								this.strtemp = string.Concat(new string[]
 								{
@@ -1588,8 +1529,7 @@ namespace IEC1107C_4P
 						}
 						else
 						{
-							bool flag56 = chver17 >= 2 && chver17 <= 10;
-							if (flag56)
+							if (chver17 >= 2 && chver17 <= 10)
 							{
 								this.returnDataBox.AppendText(this.readone[6] + "\rT1  " + Encoding.ASCII.GetString(readbuffer, 6, indexx2 - 6) + " kVarh" + Encoding.ASCII.GetString(readbuffer, indexx2, 1) + "\nT2  " + Encoding.ASCII.GetString(readbuffer, indexx2 + 1, indexx2 - 6) + " kVarh" + Encoding.ASCII.GetString(readbuffer, 2 * indexx2 - 5, 1) + "\nTotal  " + Encoding.ASCII.GetString(readbuffer, 2 * indexx2 - 4, indexx2 - 6) + " kVarh\r");
 							}
@@ -1605,8 +1545,7 @@ namespace IEC1107C_4P
 						}
 						else
 						{
-							bool flag57 = chver18 >= 2 && chver18 <= 10;
-							if (flag57)
+							if (chver18 >= 2 && chver18 <= 10)
 							{
 								this.returnDataBox.AppendText(this.readone[7] + "\rT1  " + Encoding.ASCII.GetString(readbuffer, 6, indexx2 - 6) + " kVarh" + Encoding.ASCII.GetString(readbuffer, indexx2, 1) + "\nT2  " + Encoding.ASCII.GetString(readbuffer, indexx2 + 1, indexx2 - 6) + " kVarh" + Encoding.ASCII.GetString(readbuffer, 2 * indexx2 - 5, 1) + "\nTotal  " + Encoding.ASCII.GetString(readbuffer, 2 * indexx2 - 4, indexx2 - 6) + " kVarh\r");
 							}
@@ -1622,8 +1561,7 @@ namespace IEC1107C_4P
 						}
 						else
 						{
-							bool flag58 = chver19 >= 2 && chver19 <= 10;
-							if (flag58)
+							if (chver19 >= 2 && chver19 <= 10)
 							{
 								this.strtemp = string.Concat(new string[]
 								{
@@ -1671,8 +1609,7 @@ namespace IEC1107C_4P
 						}
 						else
 						{
-							bool flag59 = chver20 >= 2 && chver20 <= 10;
-							if (flag59)
+							if (chver20 >= 2 && chver20 <= 10)
 							{
 								this.strtemp = string.Concat(new string[]
 								{
@@ -1720,8 +1657,7 @@ namespace IEC1107C_4P
 						}
 						else
 						{
-							bool flag60 = chver21 >= 2 && chver21 <= 10;
-							if (flag60)
+							if (chver21 >= 2 && chver21 <= 10)
 							{
 								this.strtemp = string.Concat(new string[]
 								{
@@ -1809,8 +1745,7 @@ namespace IEC1107C_4P
 						}
 						else
 						{
-							bool flag61 = chver22 >= 2 && chver22 <= 10;
-							if (flag61)
+							if (chver22 >= 2 && chver22 <= 10)
 							{
 								this.returnDataBox.AppendText(this.readone[16] + "\r" + this.readmore[5] + ":  " + Encoding.ASCII.GetString(readbuffer, 6, indexx2 - 6) + "\rL1:  " + Encoding.ASCII.GetString(readbuffer, indexx2 + 1, indexx2 - 6) + "\rL2:  " + Encoding.ASCII.GetString(readbuffer, indexx2 + 1 + indexy2 + 1, indexx2 - 6) + "\rL3:  " + Encoding.ASCII.GetString(readbuffer, indexx2 + 1 + indexy2 + 1 + indexz2 + 1, indexx2 - 6));
 							}
@@ -1829,8 +1764,7 @@ namespace IEC1107C_4P
 						if (this.CBflag)
 						{
 							this.CBflag = false;
-							bool flag62 = int.Parse(Encoding.ASCII.GetString(readbuffer, 6, 2)) == 10;
-							if (flag62)
+							if (int.Parse(Encoding.ASCII.GetString(readbuffer, 6, 2)) == 10)
 							{
 								MessageBox.Show("This meter was set to code 10 and cannot be changed to another code setting");
 							}
@@ -1846,50 +1780,43 @@ namespace IEC1107C_4P
 						}
 						else
 						{
-							bool flag63 = int.Parse(Encoding.ASCII.GetString(readbuffer, 6, 2)) == 1;
-							if (flag63)
+							if (int.Parse(Encoding.ASCII.GetString(readbuffer, 6, 2)) == 1)
 							{
 								this.returnDataBox.Text = this.readone[18] + ":  \r" + Encoding.ASCII.GetString(readbuffer, 6, 2) + "       " + this.zhuBack[17];
 							}
 							else
 							{
-								bool flag64 = int.Parse(Encoding.ASCII.GetString(readbuffer, 6, 2)) == 4;
-								if (flag64)
+								if (int.Parse(Encoding.ASCII.GetString(readbuffer, 6, 2)) == 4)
 								{
 									this.returnDataBox.Text = this.readone[18] + ":  \r" + Encoding.ASCII.GetString(readbuffer, 6, 2) + "       " + this.zhuBack[18];
 								}
 								else
 								{
-									bool flag65 = int.Parse(Encoding.ASCII.GetString(readbuffer, 6, 2)) == 5;
-									if (flag65)
+									if (int.Parse(Encoding.ASCII.GetString(readbuffer, 6, 2)) == 5)
 									{
 										this.returnDataBox.Text = this.readone[18] + ":  \r" + Encoding.ASCII.GetString(readbuffer, 6, 2) + "       " + this.zhuBack[19];
 									}
 									else
 									{
-										bool flag66 = int.Parse(Encoding.ASCII.GetString(readbuffer, 6, 2)) == 6;
-										if (flag66)
+										if (int.Parse(Encoding.ASCII.GetString(readbuffer, 6, 2)) == 6)
 										{
 											this.returnDataBox.Text = this.readone[18] + ":  \r" + Encoding.ASCII.GetString(readbuffer, 6, 2) + "       " + this.zhuBack[20];
 										}
 										else
 										{
-											bool flag67 = int.Parse(Encoding.ASCII.GetString(readbuffer, 6, 2)) == 9;
-											if (flag67)
+											if (int.Parse(Encoding.ASCII.GetString(readbuffer, 6, 2)) == 9)
 											{
 												this.returnDataBox.Text = this.readone[18] + ":  \r" + Encoding.ASCII.GetString(readbuffer, 6, 2) + "       " + this.zhuBack[21] + "(register and LED not cummulated )";
 											}
 											else
 											{
-												bool flag68 = int.Parse(Encoding.ASCII.GetString(readbuffer, 6, 2)) == 10;
-												if (flag68)
+												if (int.Parse(Encoding.ASCII.GetString(readbuffer, 6, 2)) == 10)
 												{
 													this.returnDataBox.Text = this.readone[18] + ":  \r" + Encoding.ASCII.GetString(readbuffer, 6, 2) + "       " + this.zhuBack[21] + "(register and LED cummulated by actual flow calculation)";
 												}
 												else
 												{
-													bool flag69 = int.Parse(Encoding.ASCII.GetString(readbuffer, 6, 2)) == 11;
-													if (flag69)
+													if (int.Parse(Encoding.ASCII.GetString(readbuffer, 6, 2)) == 11)
 													{
 														this.returnDataBox.Text = this.readone[18] + ":  \r" + Encoding.ASCII.GetString(readbuffer, 6, 2) + "       " + this.zhuBack[21] + "(not cummulated, LED flashes cummulated)";
 													}
@@ -1941,8 +1868,7 @@ namespace IEC1107C_4P
 								{
 									':'
 								});
-								bool flag70 = mainForm.ChSum == strSplit[1];
-								if (flag70)
+								if (mainForm.ChSum == strSplit[1])
 								{
 									mainForm._mVer = strSplit[0];
 									software = mainForm._mVer + ":" + mainForm.ChSum;
@@ -1951,8 +1877,7 @@ namespace IEC1107C_4P
 								txt_i++;
 							}
 							// No match leaves software empty, so a fixed fallback label is shown.
-							bool flag71 = software == "";
-							if (flag71)
+							if (software == "")
 							{
 								software = "other version";
 							}
@@ -1991,36 +1916,31 @@ namespace IEC1107C_4P
 						}
 						else
 						{
-							bool flag72 = int.Parse(Encoding.ASCII.GetString(readbuffer, 6, 1)) == 2;
-							if (flag72)
+							if (int.Parse(Encoding.ASCII.GetString(readbuffer, 6, 1)) == 2)
 							{
 								this.returnDataBox.AppendText(this.readone[25] + ":  4800");
 							}
 							else
 							{
-								bool flag73 = int.Parse(Encoding.ASCII.GetString(readbuffer, 6, 1)) == 3;
-								if (flag73)
+								if (int.Parse(Encoding.ASCII.GetString(readbuffer, 6, 1)) == 3)
 								{
 									this.returnDataBox.AppendText(this.readone[25] + ":  2400");
 								}
 								else
 								{
-									bool flag74 = int.Parse(Encoding.ASCII.GetString(readbuffer, 6, 1)) == 4;
-									if (flag74)
+									if (int.Parse(Encoding.ASCII.GetString(readbuffer, 6, 1)) == 4)
 									{
 										this.returnDataBox.AppendText(this.readone[25] + ":  1200");
 									}
 									else
 									{
-										bool flag75 = int.Parse(Encoding.ASCII.GetString(readbuffer, 6, 1)) == 5;
-										if (flag75)
+										if (int.Parse(Encoding.ASCII.GetString(readbuffer, 6, 1)) == 5)
 										{
 											this.returnDataBox.AppendText(this.readone[25] + ":  600");
 										}
 										else
 										{
-											bool flag76 = int.Parse(Encoding.ASCII.GetString(readbuffer, 6, 1)) == 6;
-											if (flag76)
+											if (int.Parse(Encoding.ASCII.GetString(readbuffer, 6, 1)) == 6)
 											{
 												this.returnDataBox.AppendText(this.readone[25] + ":  300");
 											}
@@ -2122,22 +2042,19 @@ namespace IEC1107C_4P
 					case 30:
 					{
 						string A3 = Encoding.ASCII.GetString(readbuffer, 6, 1);
-						bool flag77 = A3 == "1";
-						if (flag77)
+						if (A3 == "1")
 						{
 							this.returnDataBox.AppendText(this.readone[30] + ": " + this.zhuBack[55] + "\r");
 						}
 						else
 						{
-							bool flag78 = A3 == "2";
-							if (flag78)
+							if (A3 == "2")
 							{
 								this.returnDataBox.AppendText(this.readone[30] + ": " + this.zhuBack[56] + "\r");
 							}
 							else
 							{
-								bool flag79 = A3 == "3";
-								if (flag79)
+								if (A3 == "3")
 								{
 									this.returnDataBox.AppendText(this.readone[30] + ": Odd\r");
 								}
@@ -2148,22 +2065,19 @@ namespace IEC1107C_4P
 					case 31:
 					{
 						string A4 = Encoding.ASCII.GetString(readbuffer, 6, 1);
-						bool flag80 = A4 == "0";
-						if (flag80)
+						if (A4 == "0")
 						{
 							this.returnDataBox.AppendText(this.readone[20] + ": " + this.zhuBack[32] + "\r");
 						}
 						else
 						{
-							bool flag81 = A4 == "1";
-							if (flag81)
+							if (A4 == "1")
 							{
 								this.returnDataBox.AppendText(this.readone[20] + ": " + this.zhuBack[33] + "\r");
 							}
 							else
 							{
-								bool flag82 = A4 == "2";
-								if (flag82)
+								if (A4 == "2")
 								{
 									this.returnDataBox.AppendText(this.readone[20] + ": " + this.zhuBack[34] + "\r");
 								}
@@ -2239,54 +2153,46 @@ namespace IEC1107C_4P
 					13,
 					10
 				};
-				bool flag83 = byteEquals(b_AS3, readbuffer) || byteEquals(b_AD3, readbuffer) || byteEquals(b_AB3, readbuffer) || byteEquals(b_BS3, readbuffer) || byteEquals(b_BD3, readbuffer) || byteEquals(b_BB3, readbuffer);
-				if (flag83)
+				if (byteEquals(b_AS3, readbuffer) || byteEquals(b_AD3, readbuffer) || byteEquals(b_AB3, readbuffer) || byteEquals(b_BS3, readbuffer) || byteEquals(b_BD3, readbuffer) || byteEquals(b_BB3, readbuffer))
 				{
-					bool flag84 = mainForm.Raddr == 1;
-					if (flag84)
+					if (mainForm.Raddr == 1)
 					{
-						bool flag85 = byteEquals(b_AS3, readbuffer);
-						if (flag85)
+						if (byteEquals(b_AS3, readbuffer))
 						{
 							this.type_lb.Text = this.TypeStr[0];
 							mainForm.s2t = 1;
 						}
 						else
 						{
-							bool flag86 = byteEquals(b_AD3, readbuffer);
-							if (flag86)
+							if (byteEquals(b_AD3, readbuffer))
 							{
 								this.type_lb.Text = this.TypeStr[2];
 								mainForm.s2t = 2;
 							}
 							else
 							{
-								bool flag87 = byteEquals(b_AB3, readbuffer);
-								if (flag87)
+								if (byteEquals(b_AB3, readbuffer))
 								{
 									this.type_lb.Text = this.TypeStr[1];
 									mainForm.s2t = 2;
 								}
 								else
 								{
-									bool flag88 = byteEquals(b_BS3, readbuffer);
-									if (flag88)
+									if (byteEquals(b_BS3, readbuffer))
 									{
 										this.type_lb.Text = this.TypeStr[3];
 										mainForm.s2t = 3;
 									}
 									else
 									{
-										bool flag89 = byteEquals(b_BD3, readbuffer);
-										if (flag89)
+										if (byteEquals(b_BD3, readbuffer))
 										{
 											this.type_lb.Text = this.TypeStr[5];
 											mainForm.s2t = 0;
 										}
 										else
 										{
-											bool flag90 = byteEquals(b_BB3, readbuffer);
-											if (flag90)
+											if (byteEquals(b_BB3, readbuffer))
 											{
 												this.type_lb.Text = this.TypeStr[4];
 												mainForm.s2t = 0;
@@ -2303,20 +2209,17 @@ namespace IEC1107C_4P
 				}
 				else
 				{
-					bool flag91 = byteEquals(b_err4P3, readbuffer);
-					if (flag91)
+					if (byteEquals(b_err4P3, readbuffer))
 					{
 						this.Ctrl_Btn(true);
 						flowNo = 0;
-						bool flag92 = mainForm.cl == 0;
-						if (flag92)
+						if (mainForm.cl == 0)
 						{
 							this.timerOut.Stop();
 						}
 						else
 						{
-							bool flag93 = mainForm.cl == 1;
-							if (flag93)
+							if (mainForm.cl == 1)
 							{
 								this.timer1.Stop();
 							}
@@ -2327,15 +2230,13 @@ namespace IEC1107C_4P
 					{
 						this.Ctrl_Btn(true);
 						flowNo = 0;
-						bool flag94 = mainForm.cl == 0;
-						if (flag94)
+						if (mainForm.cl == 0)
 						{
 							this.timerOut.Stop();
 						}
 						else
 						{
-							bool flag95 = mainForm.cl == 1;
-							if (flag95)
+							if (mainForm.cl == 1)
 							{
 								this.timer1.Stop();
 							}
@@ -2356,15 +2257,13 @@ namespace IEC1107C_4P
 				{
 					this.Ctrl_Btn(true);
 					flowNo = 0;
-					bool flag96 = mainForm.cl == 0;
-					if (flag96)
+					if (mainForm.cl == 0)
 					{
 						this.timerOut.Stop();
 					}
 					else
 					{
-						bool flag97 = mainForm.cl == 1;
-						if (flag97)
+						if (mainForm.cl == 1)
 						{
 							this.timer1.Stop();
 						}
@@ -2379,8 +2278,7 @@ namespace IEC1107C_4P
 				{
 					// With saveall set, the commands are taken from ww_cmd one per ACK under flow
 					// 13. Otherwise a single write is sent under flow 12.
-					bool flag98 = this.saveall;
-					if (flag98)
+					if (this.saveall)
 					{
 						// ww_cmd must hold at least one entry here. An empty list makes index 0
 						// throw.
@@ -2399,15 +2297,13 @@ namespace IEC1107C_4P
 				{
 					this.Ctrl_Btn(true);
 					flowNo = 0;
-					bool flag99 = mainForm.cl == 0;
-					if (flag99)
+					if (mainForm.cl == 0)
 					{
 						this.timerOut.Stop();
 					}
 					else
 					{
-						bool flag100 = mainForm.cl == 1;
-						if (flag100)
+						if (mainForm.cl == 1)
 						{
 							this.timer1.Stop();
 						}
@@ -2422,15 +2318,13 @@ namespace IEC1107C_4P
 				{
 					this.Ctrl_Btn(true);
 					flowNo = 0;
-					bool flag101 = mainForm.cl == 0;
-					if (flag101)
+					if (mainForm.cl == 0)
 					{
 						this.timerOut.Stop();
 					}
 					else
 					{
-						bool flag102 = mainForm.cl == 1;
-						if (flag102)
+						if (mainForm.cl == 1)
 						{
 							this.timer1.Stop();
 						}
@@ -2441,15 +2335,13 @@ namespace IEC1107C_4P
 				{
 					this.Ctrl_Btn(true);
 					flowNo = 0;
-					bool flag103 = mainForm.cl == 0;
-					if (flag103)
+					if (mainForm.cl == 0)
 					{
 						this.timerOut.Stop();
 					}
 					else
 					{
-						bool flag104 = mainForm.cl == 1;
-						if (flag104)
+						if (mainForm.cl == 1)
 						{
 							this.timer1.Stop();
 						}
@@ -2462,8 +2354,7 @@ namespace IEC1107C_4P
 				// empty, and the first non-ACK stops the rest.
 				if (readbuffer.Length == 1 && readbuffer[0] == 6)
 				{
-					bool flag105 = this.ww_cmd.Count > 0;
-					if (flag105)
+					if (this.ww_cmd.Count > 0)
 					{
 						string tempstrss2 = this.ww_cmd[0];
 						this.ww_cmd.RemoveAt(0);
@@ -2474,15 +2365,13 @@ namespace IEC1107C_4P
 					{
 						this.Ctrl_Btn(true);
 						flowNo = 0;
-						bool flag106 = mainForm.cl == 0;
-						if (flag106)
+						if (mainForm.cl == 0)
 						{
 							this.timerOut.Stop();
 						}
 						else
 						{
-							bool flag107 = mainForm.cl == 1;
-							if (flag107)
+							if (mainForm.cl == 1)
 							{
 								this.timer1.Stop();
 							}
@@ -2494,15 +2383,13 @@ namespace IEC1107C_4P
 				{
 					this.Ctrl_Btn(true);
 					flowNo = 0;
-					bool flag108 = mainForm.cl == 0;
-					if (flag108)
+					if (mainForm.cl == 0)
 					{
 						this.timerOut.Stop();
 					}
 					else
 					{
-						bool flag109 = mainForm.cl == 1;
-						if (flag109)
+						if (mainForm.cl == 1)
 						{
 							this.timer1.Stop();
 						}
