@@ -249,8 +249,8 @@ namespace IEC1107C_4P
 					{
 					case 1:
 					{
-						int chver1 = this.ChVer();
-						if (chver1 == 1)
+						int chver = this.ChVer();
+						if (chver == 1)
 						{
 							// The value field starts at byte 6 and ends before the first comma, so
 							// its length is indexx-6. T2 reuses that same length, which assumes
@@ -262,7 +262,7 @@ namespace IEC1107C_4P
 						{
 							// ChVer 1 replies carry two tariffs. Versions 2 to 10 also carry a
 							// total. Any other version appends nothing.
-							if (chver1 >= 2 && chver1 <= 10)
+							if (chver >= 2 && chver <= 10)
 							{
 								// The separator after T2 sits at indexx+1+(indexx-6) = 2*indexx-5,
 								// and the total begins one byte later. With indexx 16, the
@@ -274,14 +274,14 @@ namespace IEC1107C_4P
 					}
 					case 2:
 					{
-						int chver2 = this.ChVer();
-						if (chver2 == 1)
+						int chver = this.ChVer();
+						if (chver == 1)
 						{
 							this.returnDataBox.AppendText(this.readmore[1] + " " + this.select.groupBox1.Text + "\rT1:  " + Encoding.ASCII.GetString(readbuffer, 6, indexx - 6) + " kWh" + Encoding.ASCII.GetString(readbuffer, indexx, 1) + "  T2:  " + Encoding.ASCII.GetString(readbuffer, indexx + 1, indexx - 6) + " kWh\r");
 						}
 						else
 						{
-							if (chver2 >= 2 && chver2 <= 10)
+							if (chver >= 2 && chver <= 10)
 							{
 								this.returnDataBox.AppendText(this.readmore[1] + " " + this.select.groupBox1.Text + "\rT1:  " + Encoding.ASCII.GetString(readbuffer, 6, indexx - 6) + " kWh" + Encoding.ASCII.GetString(readbuffer, indexx, 1) + "\nT2:  " + Encoding.ASCII.GetString(readbuffer, indexx + 1, indexx - 6) + " kWh" + Encoding.ASCII.GetString(readbuffer, 2 * indexx - 5, 1) + "\nTotal:  " + Encoding.ASCII.GetString(readbuffer, 2 * indexx - 4, indexx - 6) + " kWh\r");
 							}
@@ -290,8 +290,8 @@ namespace IEC1107C_4P
 					}
 					case 3:
 					{
-						int chver3 = this.ChVer();
-						if (chver3 == 1)
+						int chver = this.ChVer();
+						if (chver == 1)
 						{
 							// Four comma-separated fields, each located by summing the relative
 							// comma positions. Only the first and last field reuse indexx-6 as
@@ -300,7 +300,7 @@ namespace IEC1107C_4P
 						}
 						else
 						{
-							if (chver3 >= 2 && chver3 <= 10)
+							if (chver >= 2 && chver <= 10)
 							{
 								// For versions 2 to 10, the per-phase text is held in strtemp. A
 								// second request is issued for the phase total, which gets
@@ -354,14 +354,14 @@ namespace IEC1107C_4P
 						break;
 					case 4:
 					{
-						int chver4 = this.ChVer();
-						if (chver4 == 1)
+						int chver = this.ChVer();
+						if (chver == 1)
 						{
 							this.returnDataBox.AppendText(this.readmore[3] + " " + this.select.groupBox1.Text + "\rT1 L2 " + this.zhuBack[52] + ":  " + Encoding.ASCII.GetString(readbuffer, 6, indexx - 6) + " kWh" + Encoding.ASCII.GetString(readbuffer, indexx, 1) + "\rT2 L2 " + this.zhuBack[52] + ":  " + Encoding.ASCII.GetString(readbuffer, indexx + 1, indexy) + " kWh" + Encoding.ASCII.GetString(readbuffer, indexx + 1 + indexy, 1) + "\rT1 L2 " + this.zhuBack[53] + ":  " + Encoding.ASCII.GetString(readbuffer, indexx + 1 + indexy + 1, indexz) + " kWh" + Encoding.ASCII.GetString(readbuffer, indexx + 1 + indexy + 1 + indexz, 1) + "\rT2 L2 " + this.zhuBack[53] + ":  " + Encoding.ASCII.GetString(readbuffer, indexx + 1 + indexy + 1 + indexz + 1, indexx - 6) + " kWh\r");
 						}
 						else
 						{
-							if (chver4 >= 2 && chver4 <= 10)
+							if (chver >= 2 && chver <= 10)
 							{
 								this.strtemp = string.Concat(new string[]
 								{
@@ -403,14 +403,14 @@ namespace IEC1107C_4P
 						break;
 					case 5:
 					{
-						int chver5 = this.ChVer();
-						if (chver5 == 1)
+						int chver = this.ChVer();
+						if (chver == 1)
 						{
 							this.returnDataBox.AppendText(this.readmore[4] + " " + this.select.groupBox1.Text + "\rT1 L3 " + this.zhuBack[52] + ":  " + Encoding.ASCII.GetString(readbuffer, 6, indexx - 6) + " kWh" + Encoding.ASCII.GetString(readbuffer, indexx, 1) + "\rT2 L3 " + this.zhuBack[52] + ":  " + Encoding.ASCII.GetString(readbuffer, indexx + 1, indexy) + " kWh" + Encoding.ASCII.GetString(readbuffer, indexx + 1 + indexy, 1) + "\rT1 L3 " + this.zhuBack[53] + ":  " + Encoding.ASCII.GetString(readbuffer, indexx + 1 + indexy + 1, indexz) + " kWh" + Encoding.ASCII.GetString(readbuffer, indexx + 1 + indexy + 1 + indexz, 1) + "\rT2 L3 " + this.zhuBack[53] + ":  " + Encoding.ASCII.GetString(readbuffer, indexx + 1 + indexy + 1 + indexz + 1, indexx - 6) + " kWh\r");
 						}
 						else
 						{
-							if (chver5 >= 2 && chver5 <= 10)
+							if (chver >= 2 && chver <= 10)
 							{
 								this.strtemp = string.Concat(new string[]
 								{
@@ -457,14 +457,14 @@ namespace IEC1107C_4P
 						break;
 					case 7:
 					{
-						int chver6 = this.ChVer();
-						if (chver6 == 1)
+						int chver = this.ChVer();
+						if (chver == 1)
 						{
 							this.returnDataBox.AppendText(this.readmore[0] + " " + this.select.groupBox2.Text + "\rT1:  " + Encoding.ASCII.GetString(readbuffer, 6, indexx - 6) + " kVarh" + Encoding.ASCII.GetString(readbuffer, indexx, 1) + "T2:  " + Encoding.ASCII.GetString(readbuffer, indexx + 1, indexx - 6) + " kVarh\r");
 						}
 						else
 						{
-							if (chver6 >= 2 && chver6 <= 10)
+							if (chver >= 2 && chver <= 10)
 							{
 								this.returnDataBox.AppendText(this.readmore[0] + " " + this.select.groupBox2.Text + "\rT1:  " + Encoding.ASCII.GetString(readbuffer, 6, indexx - 6) + " kVarh" + Encoding.ASCII.GetString(readbuffer, indexx, 1) + "\nT2:  " + Encoding.ASCII.GetString(readbuffer, indexx + 1, indexx - 6) + " kVarh" + Encoding.ASCII.GetString(readbuffer, 2 * indexx - 5, 1) + "\nTotal:  " + Encoding.ASCII.GetString(readbuffer, 2 * indexx - 4, indexx - 6) + " kVarh\r");
 							}
@@ -473,14 +473,14 @@ namespace IEC1107C_4P
 					}
 					case 8:
 					{
-						int chver7 = this.ChVer();
-						if (chver7 == 1)
+						int chver = this.ChVer();
+						if (chver == 1)
 						{
 							this.returnDataBox.AppendText(this.readmore[1] + " " + this.select.groupBox2.Text + "\rT1:  " + Encoding.ASCII.GetString(readbuffer, 6, indexx - 6) + " kVarh" + Encoding.ASCII.GetString(readbuffer, indexx, 1) + "T2:  " + Encoding.ASCII.GetString(readbuffer, indexx + 1, indexx - 6) + " kVarh\r");
 						}
 						else
 						{
-							if (chver7 >= 2 && chver7 <= 10)
+							if (chver >= 2 && chver <= 10)
 							{
 								this.returnDataBox.AppendText(this.readmore[1] + " " + this.select.groupBox2.Text + "\rT1:  " + Encoding.ASCII.GetString(readbuffer, 6, indexx - 6) + " kVarh" + Encoding.ASCII.GetString(readbuffer, indexx, 1) + "\nT2:  " + Encoding.ASCII.GetString(readbuffer, indexx + 1, indexx - 6) + " kVarh" + Encoding.ASCII.GetString(readbuffer, 2 * indexx - 5, 1) + "\nTotal  " + Encoding.ASCII.GetString(readbuffer, 2 * indexx - 4, indexx - 6) + " kVarh\r");
 							}
@@ -489,14 +489,14 @@ namespace IEC1107C_4P
 					}
 					case 9:
 					{
-						int chver8 = this.ChVer();
-						if (chver8 == 1)
+						int chver = this.ChVer();
+						if (chver == 1)
 						{
 							this.returnDataBox.AppendText(this.readmore[2] + " " + this.select.groupBox2.Text + "\rT1 L1  " + this.zhuBack[52] + ":  " + Encoding.ASCII.GetString(readbuffer, 6, indexx - 6) + " kVarh" + Encoding.ASCII.GetString(readbuffer, indexx, 1) + "\rT2 L1  " + this.zhuBack[52] + ":  " + Encoding.ASCII.GetString(readbuffer, indexx + 1, indexy) + " kVarh" + Encoding.ASCII.GetString(readbuffer, indexx + 1 + indexy, 1) + "\rT1 L1  " + this.zhuBack[53] + ":  " + Encoding.ASCII.GetString(readbuffer, indexx + 1 + indexy + 1, indexz) + " kVarh" + Encoding.ASCII.GetString(readbuffer, indexx + 1 + indexy + 1 + indexz, 1) + "\rT2 L1  " + this.zhuBack[53] + ":  " + Encoding.ASCII.GetString(readbuffer, indexx + 1 + indexy + 1 + indexz + 1, indexx - 6) + " kVarh\r");
 						}
 						else
 						{
-							if (chver8 >= 2 && chver8 <= 10)
+							if (chver >= 2 && chver <= 10)
 							{
 								this.strtemp = string.Concat(new string[]
 								{
@@ -538,14 +538,14 @@ namespace IEC1107C_4P
 						break;
 					case 10:
 					{
-						int chver9 = this.ChVer();
-						if (chver9 == 1)
+						int chver = this.ChVer();
+						if (chver == 1)
 						{
 							this.returnDataBox.AppendText(this.readmore[3] + " " + this.select.groupBox2.Text + "\rT1 L2  " + this.zhuBack[52] + ":  " + Encoding.ASCII.GetString(readbuffer, 6, indexx - 6) + " kVarh" + Encoding.ASCII.GetString(readbuffer, indexx, 1) + "\rT2 L2  " + this.zhuBack[52] + ":  " + Encoding.ASCII.GetString(readbuffer, indexx + 1, indexy) + " kVarh" + Encoding.ASCII.GetString(readbuffer, indexx + 1 + indexy, 1) + "\rT1 L2  " + this.zhuBack[53] + ":  " + Encoding.ASCII.GetString(readbuffer, indexx + 1 + indexy + 1, indexz) + " kVarh" + Encoding.ASCII.GetString(readbuffer, indexx + 1 + indexy + 1 + indexz, 1) + "\rT2 L2  " + this.zhuBack[53] + ":  " + Encoding.ASCII.GetString(readbuffer, indexx + 1 + indexy + 1 + indexz + 1, indexx - 6) + " kVarh\r");
 						}
 						else
 						{
-							if (chver9 >= 2 && chver9 <= 10)
+							if (chver >= 2 && chver <= 10)
 							{
 								this.strtemp = string.Concat(new string[]
 								{
@@ -587,14 +587,14 @@ namespace IEC1107C_4P
 						break;
 					case 11:
 					{
-						int chver10 = this.ChVer();
-						if (chver10 == 1)
+						int chver = this.ChVer();
+						if (chver == 1)
 						{
 							this.returnDataBox.AppendText(this.readmore[4] + " " + this.select.groupBox2.Text + "\rT1 L3  " + this.zhuBack[52] + ":  " + Encoding.ASCII.GetString(readbuffer, 6, indexx - 6) + " kVarh" + Encoding.ASCII.GetString(readbuffer, indexx, 1) + "\rT2 L3  " + this.zhuBack[52] + ":  " + Encoding.ASCII.GetString(readbuffer, indexx + 1, indexy) + " kVarh" + Encoding.ASCII.GetString(readbuffer, indexx + 1 + indexy, 1) + "\rT1 L3  " + this.zhuBack[53] + ":  " + Encoding.ASCII.GetString(readbuffer, indexx + 1 + indexy + 1, indexz) + " kVarh" + Encoding.ASCII.GetString(readbuffer, indexx + 1 + indexy + 1 + indexz, 1) + "\rT2 L3  " + this.zhuBack[53] + ":  " + Encoding.ASCII.GetString(readbuffer, indexx + 1 + indexy + 1 + indexz + 1, indexx - 6) + " kVarh\r");
 						}
 						else
 						{
-							if (chver10 >= 2 && chver10 <= 10)
+							if (chver >= 2 && chver <= 10)
 							{
 								this.strtemp = string.Concat(new string[]
 								{
@@ -656,8 +656,8 @@ namespace IEC1107C_4P
 						break;
 					case 17:
 					{
-						int chver11 = this.ChVer();
-						if (chver11 == 1)
+						int chver = this.ChVer();
+						if (chver == 1)
 						{
 							// int.Parse drops leading zeros from the integer part. The fraction is
 							// copied as text so its zeros are kept. A non-digit throws
@@ -688,7 +688,7 @@ namespace IEC1107C_4P
 						}
 						else
 						{
-							if (chver11 >= 2 && chver11 <= 10)
+							if (chver >= 2 && chver <= 10)
 							{
 								this.returnDataBox.AppendText(this.readmore[10] + "\r" + this.readmore[5] + ":  " + Encoding.ASCII.GetString(readbuffer, 6, indexx - 6) + "\rL1:  " + Encoding.ASCII.GetString(readbuffer, indexx + 1, indexx - 6) + "\rL2:  " + Encoding.ASCII.GetString(readbuffer, indexx + 1 + indexy + 1, indexx - 6) + "\rL3:  " + Encoding.ASCII.GetString(readbuffer, indexx + 1 + indexy + 1 + indexz + 1, indexx - 6) + "\r");
 							}
@@ -895,20 +895,20 @@ namespace IEC1107C_4P
 						break;
 					case 29:
 					{
-						string A = Encoding.ASCII.GetString(readbuffer, 6, 1);
-						if (A == "0")
+						string digit = Encoding.ASCII.GetString(readbuffer, 6, 1);
+						if (digit == "0")
 						{
 							this.returnDataBox.AppendText(this.readmore[22] + ": " + this.zhuBack[32] + "\r");
 						}
 						else
 						{
-							if (A == "1")
+							if (digit == "1")
 							{
 								this.returnDataBox.AppendText(this.readmore[22] + ": " + this.zhuBack[33] + "\r");
 							}
 							else
 							{
-								if (A == "2")
+								if (digit == "2")
 								{
 									this.returnDataBox.AppendText(this.readmore[22] + ": " + this.zhuBack[34] + "\r");
 								}
@@ -918,20 +918,20 @@ namespace IEC1107C_4P
 					}
 					case 30:
 					{
-						string A2 = Encoding.ASCII.GetString(readbuffer, 6, 1);
-						if (A2 == "1")
+						string digit = Encoding.ASCII.GetString(readbuffer, 6, 1);
+						if (digit == "1")
 						{
 							this.returnDataBox.AppendText(this.readmore[23] + ":  " + this.zhuBack[55] + "\r");
 						}
 						else
 						{
-							if (A2 == "2")
+							if (digit == "2")
 							{
 								this.returnDataBox.AppendText(this.readmore[23] + ":  " + this.zhuBack[56] + "\r");
 							}
 							else
 							{
-								if (A2 == "3")
+								if (digit == "3")
 								{
 									this.returnDataBox.AppendText(this.readmore[23] + ":  Odd\r");
 								}
@@ -1340,14 +1340,14 @@ namespace IEC1107C_4P
 					{
 					case 1:
 					{
-						int chver12 = this.ChVer();
-						if (chver12 == 1)
+						int chver = this.ChVer();
+						if (chver == 1)
 						{
 							this.returnDataBox.AppendText(this.readone[0] + "\rT1  " + Encoding.ASCII.GetString(readbuffer, 6, indexx2 - 6) + " kWh" + Encoding.ASCII.GetString(readbuffer, indexx2, 1) + "\nT2  " + Encoding.ASCII.GetString(readbuffer, indexx2 + 1, indexx2 - 6) + " kWh\r");
 						}
 						else
 						{
-							if (chver12 >= 2 && chver12 <= 10)
+							if (chver >= 2 && chver <= 10)
 							{
 								this.returnDataBox.AppendText(this.readone[0] + "\rT1  " + Encoding.ASCII.GetString(readbuffer, 6, indexx2 - 6) + " kWh" + Encoding.ASCII.GetString(readbuffer, indexx2, 1) + "\nT2  " + Encoding.ASCII.GetString(readbuffer, indexx2 + 1, indexx2 - 6) + " kWh" + Encoding.ASCII.GetString(readbuffer, 2 * indexx2 - 5, 1) + "\nTotal  " + Encoding.ASCII.GetString(readbuffer, 2 * indexx2 - 4, indexx2 - 6) + " kWh\r");
 							}
@@ -1356,14 +1356,14 @@ namespace IEC1107C_4P
 					}
 					case 2:
 					{
-						int chver13 = this.ChVer();
-						if (chver13 == 1)
+						int chver = this.ChVer();
+						if (chver == 1)
 						{
 							this.returnDataBox.AppendText(this.readone[1] + "\rT1  " + Encoding.ASCII.GetString(readbuffer, 6, indexx2 - 6) + " kWh" + Encoding.ASCII.GetString(readbuffer, indexx2, 1) + "\nT2  " + Encoding.ASCII.GetString(readbuffer, indexx2 + 1, indexx2 - 6) + " kWh\r");
 						}
 						else
 						{
-							if (chver13 >= 2 && chver13 <= 10)
+							if (chver >= 2 && chver <= 10)
 							{
 								this.returnDataBox.AppendText(this.readone[1] + "\rT1  " + Encoding.ASCII.GetString(readbuffer, 6, indexx2 - 6) + " kWh" + Encoding.ASCII.GetString(readbuffer, indexx2, 1) + "\nT2  " + Encoding.ASCII.GetString(readbuffer, indexx2 + 1, indexx2 - 6) + " kWh" + Encoding.ASCII.GetString(readbuffer, 2 * indexx2 - 5, 1) + "\nTotal  " + Encoding.ASCII.GetString(readbuffer, 2 * indexx2 - 4, indexx2 - 6) + " kWh\r");
 							}
@@ -1372,14 +1372,14 @@ namespace IEC1107C_4P
 					}
 					case 3:
 					{
-						int chver14 = this.ChVer();
-						if (chver14 == 1)
+						int chver = this.ChVer();
+						if (chver == 1)
 						{
 							this.returnDataBox.AppendText(this.readone[2] + "\rT1 L1 " + this.zhuBack[52] + ":  " + Encoding.ASCII.GetString(readbuffer, 6, indexx2 - 6) + " kWh" + Encoding.ASCII.GetString(readbuffer, indexx2, 1) + "\rT2 L1 " + this.zhuBack[52] + ":  " + Encoding.ASCII.GetString(readbuffer, indexx2 + 1, indexy2) + " kWh" + Encoding.ASCII.GetString(readbuffer, indexx2 + 1 + indexy2, 1) + "\rT1 L1 " + this.zhuBack[53] + ":  " + Encoding.ASCII.GetString(readbuffer, indexx2 + 1 + indexy2 + 1, indexz2) + " kWh" + Encoding.ASCII.GetString(readbuffer, indexx2 + 1 + indexy2 + 1 + indexz2, 1) + "\rT2 L1 " + this.zhuBack[53] + ":  " + Encoding.ASCII.GetString(readbuffer, indexx2 + 1 + indexy2 + 1 + indexz2 + 1, indexx2 - 6) + " kWh\r");
 						}
 						else
 						{
-							if (chver14 >= 2 && chver14 <= 10)
+							if (chver >= 2 && chver <= 10)
 							{
 								this.strtemp = string.Concat(new string[]
 								{
@@ -1423,14 +1423,14 @@ namespace IEC1107C_4P
 						break;
 					case 4:
 					{
-						int chver15 = this.ChVer();
-						if (chver15 == 1)
+						int chver = this.ChVer();
+						if (chver == 1)
 						{
 							this.returnDataBox.AppendText(this.readone[3] + "\rT1 L2 " + this.zhuBack[52] + ":  " + Encoding.ASCII.GetString(readbuffer, 6, indexx2 - 6) + " kWh" + Encoding.ASCII.GetString(readbuffer, indexx2, 1) + "\rT2 L2 " + this.zhuBack[52] + ":  " + Encoding.ASCII.GetString(readbuffer, indexx2 + 1, indexy2) + " kWh" + Encoding.ASCII.GetString(readbuffer, indexx2 + 1 + indexy2, 1) + "\rT1 L2 " + this.zhuBack[53] + ":  " + Encoding.ASCII.GetString(readbuffer, indexx2 + 1 + indexy2 + 1, indexz2) + " kWh" + Encoding.ASCII.GetString(readbuffer, indexx2 + 1 + indexy2 + 1 + indexz2, 1) + "\rT2 L2 " + this.zhuBack[53] + ":  " + Encoding.ASCII.GetString(readbuffer, indexx2 + 1 + indexy2 + 1 + indexz2 + 1, indexx2 - 6) + " kWh\r");
 						}
 						else
 						{
-							if (chver15 >= 2 && chver15 <= 10)
+							if (chver >= 2 && chver <= 10)
 							{
 								this.strtemp = string.Concat(new string[]
 								{
@@ -1471,14 +1471,14 @@ namespace IEC1107C_4P
 						break;
 					case 5:
 					{
-						int chver16 = this.ChVer();
-						if (chver16 == 1)
+						int chver = this.ChVer();
+						if (chver == 1)
 						{
 							this.returnDataBox.AppendText(this.readone[4] + "\rT1 L3 " + this.zhuBack[52] + ":  " + Encoding.ASCII.GetString(readbuffer, 6, indexx2 - 6) + " kWh" + Encoding.ASCII.GetString(readbuffer, indexx2, 1) + "\rT2 L3 " + this.zhuBack[52] + ":  " + Encoding.ASCII.GetString(readbuffer, indexx2 + 1, indexy2) + " kWh" + Encoding.ASCII.GetString(readbuffer, indexx2 + 1 + indexy2, 1) + "\rT1 L3 " + this.zhuBack[53] + ":  " + Encoding.ASCII.GetString(readbuffer, indexx2 + 1 + indexy2 + 1, indexz2) + " kWh" + Encoding.ASCII.GetString(readbuffer, indexx2 + 1 + indexy2 + 1 + indexz2, 1) + "\rT2 L3 " + this.zhuBack[53] + ":  " + Encoding.ASCII.GetString(readbuffer, indexx2 + 1 + indexy2 + 1 + indexz2 + 1, indexx2 - 6) + " kWh\r");
 						}
 						else
 						{
-							if (chver16 >= 2 && chver16 <= 10)
+							if (chver >= 2 && chver <= 10)
 							{
 								this.strtemp = string.Concat(new string[]
 								{
@@ -1522,14 +1522,14 @@ namespace IEC1107C_4P
 						break;
 					case 7:
 					{
-						int chver17 = this.ChVer();
-						if (chver17 == 1)
+						int chver = this.ChVer();
+						if (chver == 1)
 						{
 							this.returnDataBox.AppendText(this.readone[6] + "\rT1  " + Encoding.ASCII.GetString(readbuffer, 6, indexx2 - 6) + " kVarh" + Encoding.ASCII.GetString(readbuffer, indexx2, 1) + "T2  " + Encoding.ASCII.GetString(readbuffer, indexx2 + 1, indexx2 - 6) + " kVarh\r");
 						}
 						else
 						{
-							if (chver17 >= 2 && chver17 <= 10)
+							if (chver >= 2 && chver <= 10)
 							{
 								this.returnDataBox.AppendText(this.readone[6] + "\rT1  " + Encoding.ASCII.GetString(readbuffer, 6, indexx2 - 6) + " kVarh" + Encoding.ASCII.GetString(readbuffer, indexx2, 1) + "\nT2  " + Encoding.ASCII.GetString(readbuffer, indexx2 + 1, indexx2 - 6) + " kVarh" + Encoding.ASCII.GetString(readbuffer, 2 * indexx2 - 5, 1) + "\nTotal  " + Encoding.ASCII.GetString(readbuffer, 2 * indexx2 - 4, indexx2 - 6) + " kVarh\r");
 							}
@@ -1538,14 +1538,14 @@ namespace IEC1107C_4P
 					}
 					case 8:
 					{
-						int chver18 = this.ChVer();
-						if (chver18 == 1)
+						int chver = this.ChVer();
+						if (chver == 1)
 						{
 							this.returnDataBox.AppendText(this.readone[7] + "\rT1  " + Encoding.ASCII.GetString(readbuffer, 6, indexx2 - 6) + " kVarh" + Encoding.ASCII.GetString(readbuffer, indexx2, 1) + "T2  " + Encoding.ASCII.GetString(readbuffer, indexx2 + 1, indexx2 - 6) + " kVarh\r");
 						}
 						else
 						{
-							if (chver18 >= 2 && chver18 <= 10)
+							if (chver >= 2 && chver <= 10)
 							{
 								this.returnDataBox.AppendText(this.readone[7] + "\rT1  " + Encoding.ASCII.GetString(readbuffer, 6, indexx2 - 6) + " kVarh" + Encoding.ASCII.GetString(readbuffer, indexx2, 1) + "\nT2  " + Encoding.ASCII.GetString(readbuffer, indexx2 + 1, indexx2 - 6) + " kVarh" + Encoding.ASCII.GetString(readbuffer, 2 * indexx2 - 5, 1) + "\nTotal  " + Encoding.ASCII.GetString(readbuffer, 2 * indexx2 - 4, indexx2 - 6) + " kVarh\r");
 							}
@@ -1554,14 +1554,14 @@ namespace IEC1107C_4P
 					}
 					case 9:
 					{
-						int chver19 = this.ChVer();
-						if (chver19 == 1)
+						int chver = this.ChVer();
+						if (chver == 1)
 						{
 							this.returnDataBox.AppendText(this.readone[8] + "\rT1 L1  " + this.zhuBack[52] + ":  " + Encoding.ASCII.GetString(readbuffer, 6, indexx2 - 6) + " kVarh" + Encoding.ASCII.GetString(readbuffer, indexx2, 1) + "\rT2 L1  " + this.zhuBack[52] + ":  " + Encoding.ASCII.GetString(readbuffer, indexx2 + 1, indexy2) + " kVarh" + Encoding.ASCII.GetString(readbuffer, indexx2 + 1 + indexy2, 1) + "\rT1 L1  " + this.zhuBack[53] + ":  " + Encoding.ASCII.GetString(readbuffer, indexx2 + 1 + indexy2 + 1, indexz2) + " kVarh" + Encoding.ASCII.GetString(readbuffer, indexx2 + 1 + indexy2 + 1 + indexz2, 1) + "\rT2 L1  " + this.zhuBack[53] + ":  " + Encoding.ASCII.GetString(readbuffer, indexx2 + 1 + indexy2 + 1 + indexz2 + 1, indexx2 - 6) + " kVarh\r");
 						}
 						else
 						{
-							if (chver19 >= 2 && chver19 <= 10)
+							if (chver >= 2 && chver <= 10)
 							{
 								this.strtemp = string.Concat(new string[]
 								{
@@ -1602,14 +1602,14 @@ namespace IEC1107C_4P
 						break;
 					case 10:
 					{
-						int chver20 = this.ChVer();
-						if (chver20 == 1)
+						int chver = this.ChVer();
+						if (chver == 1)
 						{
 							this.returnDataBox.AppendText(this.readone[9] + "\rT1 L2  " + this.zhuBack[52] + ":  " + Encoding.ASCII.GetString(readbuffer, 6, indexx2 - 6) + " kVarh" + Encoding.ASCII.GetString(readbuffer, indexx2, 1) + "\rT2 L2  " + this.zhuBack[52] + ":  " + Encoding.ASCII.GetString(readbuffer, indexx2 + 1, indexy2) + " kVarh" + Encoding.ASCII.GetString(readbuffer, indexx2 + 1 + indexy2, 1) + "\rT1 L2  " + this.zhuBack[53] + ":  " + Encoding.ASCII.GetString(readbuffer, indexx2 + 1 + indexy2 + 1, indexz2) + " kVarh" + Encoding.ASCII.GetString(readbuffer, indexx2 + 1 + indexy2 + 1 + indexz2, 1) + "\rT2 L2  " + this.zhuBack[53] + ":  " + Encoding.ASCII.GetString(readbuffer, indexx2 + 1 + indexy2 + 1 + indexz2 + 1, indexx2 - 6) + " kVarh\r");
 						}
 						else
 						{
-							if (chver20 >= 2 && chver20 <= 10)
+							if (chver >= 2 && chver <= 10)
 							{
 								this.strtemp = string.Concat(new string[]
 								{
@@ -1650,14 +1650,14 @@ namespace IEC1107C_4P
 						break;
 					case 11:
 					{
-						int chver21 = this.ChVer();
-						if (chver21 == 1)
+						int chver = this.ChVer();
+						if (chver == 1)
 						{
 							this.returnDataBox.AppendText(this.readone[10] + "\rT1 L3  " + this.zhuBack[52] + ":  " + Encoding.ASCII.GetString(readbuffer, 6, indexx2 - 6) + " kVarh" + Encoding.ASCII.GetString(readbuffer, indexx2, 1) + "\rT2 L3  " + this.zhuBack[52] + ":  " + Encoding.ASCII.GetString(readbuffer, indexx2 + 1, indexy2) + " kVarh" + Encoding.ASCII.GetString(readbuffer, indexx2 + 1 + indexy2, 1) + "\rT1 L3  " + this.zhuBack[53] + ":  " + Encoding.ASCII.GetString(readbuffer, indexx2 + 1 + indexy2 + 1, indexz2) + " kVarh" + Encoding.ASCII.GetString(readbuffer, indexx2 + 1 + indexy2 + 1 + indexz2, 1) + "\rT2 L3  " + this.zhuBack[53] + ":  " + Encoding.ASCII.GetString(readbuffer, indexx2 + 1 + indexy2 + 1 + indexz2 + 1, indexx2 - 6) + " kVarh\r");
 						}
 						else
 						{
-							if (chver21 >= 2 && chver21 <= 10)
+							if (chver >= 2 && chver <= 10)
 							{
 								this.strtemp = string.Concat(new string[]
 								{
@@ -1716,8 +1716,8 @@ namespace IEC1107C_4P
 						break;
 					case 17:
 					{
-						int chver22 = this.ChVer();
-						if (chver22 == 1)
+						int chver = this.ChVer();
+						if (chver == 1)
 						{
 							this.returnDataBox.AppendText(string.Concat(new object[]
 							{
@@ -1745,7 +1745,7 @@ namespace IEC1107C_4P
 						}
 						else
 						{
-							if (chver22 >= 2 && chver22 <= 10)
+							if (chver >= 2 && chver <= 10)
 							{
 								this.returnDataBox.AppendText(this.readone[16] + "\r" + this.readmore[5] + ":  " + Encoding.ASCII.GetString(readbuffer, 6, indexx2 - 6) + "\rL1:  " + Encoding.ASCII.GetString(readbuffer, indexx2 + 1, indexx2 - 6) + "\rL2:  " + Encoding.ASCII.GetString(readbuffer, indexx2 + 1 + indexy2 + 1, indexx2 - 6) + "\rL3:  " + Encoding.ASCII.GetString(readbuffer, indexx2 + 1 + indexy2 + 1 + indexz2 + 1, indexx2 - 6));
 							}
@@ -2041,20 +2041,20 @@ namespace IEC1107C_4P
 						break;
 					case 30:
 					{
-						string A3 = Encoding.ASCII.GetString(readbuffer, 6, 1);
-						if (A3 == "1")
+						string digit = Encoding.ASCII.GetString(readbuffer, 6, 1);
+						if (digit == "1")
 						{
 							this.returnDataBox.AppendText(this.readone[30] + ": " + this.zhuBack[55] + "\r");
 						}
 						else
 						{
-							if (A3 == "2")
+							if (digit == "2")
 							{
 								this.returnDataBox.AppendText(this.readone[30] + ": " + this.zhuBack[56] + "\r");
 							}
 							else
 							{
-								if (A3 == "3")
+								if (digit == "3")
 								{
 									this.returnDataBox.AppendText(this.readone[30] + ": Odd\r");
 								}
@@ -2064,20 +2064,20 @@ namespace IEC1107C_4P
 					}
 					case 31:
 					{
-						string A4 = Encoding.ASCII.GetString(readbuffer, 6, 1);
-						if (A4 == "0")
+						string digit = Encoding.ASCII.GetString(readbuffer, 6, 1);
+						if (digit == "0")
 						{
 							this.returnDataBox.AppendText(this.readone[20] + ": " + this.zhuBack[32] + "\r");
 						}
 						else
 						{
-							if (A4 == "1")
+							if (digit == "1")
 							{
 								this.returnDataBox.AppendText(this.readone[20] + ": " + this.zhuBack[33] + "\r");
 							}
 							else
 							{
-								if (A4 == "2")
+								if (digit == "2")
 								{
 									this.returnDataBox.AppendText(this.readone[20] + ": " + this.zhuBack[34] + "\r");
 								}
