@@ -199,7 +199,7 @@ namespace IEC1107C_4P
 					MessageBox.Show(this.zhuBack[16]);
 				}
 				break;
-			// Flow 4 parses a data reply according to the register code in t. Buttons and timer
+			// Flow 4 parses a data reply according to the register code in listCode. Buttons and timer
 			// are released first, so a further step04 below must re-arm anything it needs.
 			case 4:
 			{
@@ -245,7 +245,7 @@ namespace IEC1107C_4P
 							indexz = str3.IndexOf(",");
 						}
 					}
-					switch (mainForm.t)
+					switch (mainForm.listCode)
 					{
 					case 1:
 					{
@@ -335,7 +335,7 @@ namespace IEC1107C_4P
 								// case prints the total, then strtemp. The same pattern uses 444,
 								// 555, 999, 101010 and 111111 for the other phases and for
 								// reactive energy.
-								mainForm.t = 333;
+								mainForm.listCode = 333;
 								flowNo = 4;
 								this.step04();
 								// This return skips the tt_cmd dequeue at the end. The pending
@@ -389,7 +389,7 @@ namespace IEC1107C_4P
 									Encoding.ASCII.GetString(readbuffer, indexx + 1 + indexy + 1 + indexz + 1, indexx - 6),
 									" kWh\r"
 								});
-								mainForm.t = 444;
+								mainForm.listCode = 444;
 								flowNo = 4;
 								this.step04();
 								return;
@@ -438,7 +438,7 @@ namespace IEC1107C_4P
 									Encoding.ASCII.GetString(readbuffer, indexx + 1 + indexy + 1 + indexz + 1, indexx - 6),
 									" kWh\r"
 								});
-								mainForm.t = 555;
+								mainForm.listCode = 555;
 								flowNo = 4;
 								this.step04();
 								return;
@@ -524,7 +524,7 @@ namespace IEC1107C_4P
 									Encoding.ASCII.GetString(readbuffer, indexx + 1 + indexy + 1 + indexz + 1, indexx - 6),
 									" kVarh\r"
 								});
-								mainForm.t = 999;
+								mainForm.listCode = 999;
 								flowNo = 4;
 								this.step04();
 								return;
@@ -573,7 +573,7 @@ namespace IEC1107C_4P
 									Encoding.ASCII.GetString(readbuffer, indexx + 1 + indexy + 1 + indexz + 1, indexx - 6),
 									" kVarh\r"
 								});
-								mainForm.t = 101010;
+								mainForm.listCode = 101010;
 								flowNo = 4;
 								this.step04();
 								return;
@@ -622,7 +622,7 @@ namespace IEC1107C_4P
 									Encoding.ASCII.GetString(readbuffer, indexx + 1 + indexy + 1 + indexz + 1, indexx - 6),
 									" kVarh\r"
 								});
-								mainForm.t = 111111;
+								mainForm.listCode = 111111;
 								flowNo = 4;
 								this.step04();
 								return;
@@ -971,7 +971,7 @@ namespace IEC1107C_4P
 				{
 					// Checksum failure: the label names the register that failed. The follow-up
 					// codes share the message of their base register.
-					switch (mainForm.t)
+					switch (mainForm.listCode)
 					{
 					case 1:
 						MessageBox.Show(this.readmore[0] + " " + this.select.groupBox1.Text + " " + this.zhuBack[31]);
@@ -1096,7 +1096,7 @@ namespace IEC1107C_4P
 				// ended.
 				if (this.tt_cmd.Count > 0)
 				{
-					mainForm.t = this.tt_cmd[0];
+					mainForm.listCode = this.tt_cmd[0];
 					this.tt_cmd.RemoveAt(0);
 					flowNo = 4;
 					this.step04();
@@ -1299,7 +1299,7 @@ namespace IEC1107C_4P
 					MessageBox.Show(this.zhuBack[16]);
 				}
 				break;
-			// Flow 8 parses single-register replies selected by y rather than t. It uses readone
+			// Flow 8 parses single-register replies selected by y rather than listCode. It uses readone
 			// labels and has no command queue. A checksum failure shows one generic message.
 			case 8:
 			{

@@ -941,7 +941,7 @@ namespace IEC1107C_4P
         }
 
         /// <summary>
-        /// The register that a read code of t reads: four characters, each 0x30 plus one hex
+        /// The register that a read code of listCode reads: four characters, each 0x30 plus one hex
         /// digit. Settings are read from the registers that step004(string) writes; any other
         /// code n reads 0x1000 + 0x10 * n, and a phase total the register after its phase's.
         /// </summary>
@@ -1021,7 +1021,7 @@ namespace IEC1107C_4P
 
         private void step04()
         {
-            Send(Frame("R1", Register(t) + "()"));
+            Send(Frame("R1", Register(listCode) + "()"));
         }
 
         private void step4()

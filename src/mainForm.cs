@@ -126,7 +126,7 @@ namespace IEC1107C_4P
         #endregion
 
         #region 窗口控件通用变量
-        static int t = 0;//select窗口勾选序号
+        static int listCode = 0;//select窗口勾选序号
         static int y = 0;//读一个选项框
         int u = 0;//set窗口勾选序号
         string[] zhujiemian = new string[18];//chaosuduEDS.lang 主界面标题
@@ -854,7 +854,7 @@ namespace IEC1107C_4P
                 if (select.checkBox31.Checked)
                 {
                     flowNo = 1;
-                    t = 31;
+                    listCode = 31;
                     Ctrl_Btn(false);
                     step01();
                 }

@@ -55,7 +55,7 @@ namespace IEC1107C_4P.Tests
                 byte[] reply = Encoding.ASCII.GetBytes("\u000210=0(230.1,229.6,231.2)\u0003\u0000");
                 Reply(form, 2, reply);
                 Assert.Equal(MeterJobTests.Texts(form, "zhuBack")[16], Ui.NextMessage());
-                Ui.Set(form, "t", 13);
+                Ui.Set(form, "listCode", 13);
                 Reply(form, 4, reply);
                 Assert.Equal(MeterJobTests.Texts(form, "readmore")[6] + " " + MeterJobTests.Texts(form, "zhuBack")[31], Ui.NextMessage());
                 Ui.Set(form, "y", 13);
