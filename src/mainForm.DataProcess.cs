@@ -1299,7 +1299,7 @@ namespace IEC1107C_4P
 					MessageBox.Show(this.zhuBack[16]);
 				}
 				break;
-			// Flow 8 parses single-register replies selected by y rather than listCode. It uses readone
+			// Flow 8 parses single-register replies selected by readOnceCode rather than listCode. It uses readone
 			// labels and has no command queue. A checksum failure shows one generic message.
 			case 8:
 			{
@@ -1336,7 +1336,7 @@ namespace IEC1107C_4P
 							indexz2 = str6.IndexOf(",");
 						}
 					}
-					switch (mainForm.y)
+					switch (mainForm.readOnceCode)
 					{
 					case 1:
 					{
@@ -1410,7 +1410,7 @@ namespace IEC1107C_4P
 								// Unlike flow 4, there is no return after the follow-up request.
 								// The method falls out through break, with buttons and timer
 								// already released.
-								mainForm.y = 333;
+								mainForm.readOnceCode = 333;
 								flowNo = 8;
 								this.step4();
 							}
@@ -1458,7 +1458,7 @@ namespace IEC1107C_4P
 									Encoding.ASCII.GetString(readbuffer, indexx2 + 1 + indexy2 + 1 + indexz2 + 1, indexx2 - 6),
 									" kWh\r"
 								});
-								mainForm.y = 444;
+								mainForm.readOnceCode = 444;
 								flowNo = 8;
 								this.step4();
 							}
@@ -1506,7 +1506,7 @@ namespace IEC1107C_4P
 									Encoding.ASCII.GetString(readbuffer, indexx2 + 1 + indexy2 + 1 + indexz2 + 1, indexx2 - 6),
 									" kWh\r"
 								});
-								mainForm.y = 555;
+								mainForm.readOnceCode = 555;
 								flowNo = 8;
 								this.step4();
 							}
@@ -1589,7 +1589,7 @@ namespace IEC1107C_4P
 									Encoding.ASCII.GetString(readbuffer, indexx2 + 1 + indexy2 + 1 + indexz2 + 1, indexx2 - 6),
 									" kVarh\r"
 								});
-								mainForm.y = 999;
+								mainForm.readOnceCode = 999;
 								flowNo = 8;
 								this.step4();
 							}
@@ -1637,7 +1637,7 @@ namespace IEC1107C_4P
 									Encoding.ASCII.GetString(readbuffer, indexx2 + 1 + indexy2 + 1 + indexz2 + 1, indexx2 - 6),
 									" kVarh\r"
 								});
-								mainForm.y = 101010;
+								mainForm.readOnceCode = 101010;
 								flowNo = 8;
 								this.step4();
 							}
@@ -1685,7 +1685,7 @@ namespace IEC1107C_4P
 									Encoding.ASCII.GetString(readbuffer, indexx2 + 1 + indexy2 + 1 + indexz2 + 1, indexx2 - 6),
 									" kVarh\r"
 								});
-								mainForm.y = 111111;
+								mainForm.readOnceCode = 111111;
 								flowNo = 8;
 								this.step4();
 							}
@@ -2034,7 +2034,7 @@ namespace IEC1107C_4P
 						{
 							this.address_edt.ForeColor = Color.Green;
 							this.address_edt.Text = Encoding.ASCII.GetString(readbuffer, 6, 8);
-							mainForm.y = 22;
+							mainForm.readOnceCode = 22;
 							flowNo = 8;
 							this.step4();
 						}

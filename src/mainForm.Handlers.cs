@@ -603,7 +603,7 @@ namespace IEC1107C_4P
             address_edt.Text = "Waiting...";
 
             t_cmd.Clear();
-            y = 29;
+            readOnceCode = 29;
             Ctrl_Btn(false);
 
             timeCount = 0;
@@ -1028,7 +1028,7 @@ namespace IEC1107C_4P
         {
             // Read once numbers four items otherwise than Read: its 29, 31, 32 and 33 are 31, 29,
             // 33 and 32 there.
-            int code = y == 29 ? 31 : y == 31 ? 29 : y == 32 ? 33 : y == 33 ? 32 : y;
+            int code = readOnceCode == 29 ? 31 : readOnceCode == 31 ? 29 : readOnceCode == 32 ? 33 : readOnceCode == 33 ? 32 : readOnceCode;
             Send(Frame("R1", Register(code) + "()"));
         }
 

@@ -127,7 +127,7 @@ namespace IEC1107C_4P
 
         #region 窗口控件通用变量
         static int listCode = 0;//select窗口勾选序号
-        static int y = 0;//读一个选项框
+        static int readOnceCode = 0;//读一个选项框
         int u = 0;//set窗口勾选序号
         string[] zhujiemian = new string[18];//chaosuduEDS.lang 主界面标题
         string[] readone = new string[31];//chaosuduEDS.lang 读一个窗口选项
@@ -881,42 +881,42 @@ namespace IEC1107C_4P
                 // The first matching entry wins, so two identical language lines would always
                 // select the earlier code. readone[20] maps to 31, and readone[21] to readone[29]
                 // map to 21 to 29. The last five options are fixed English texts.
-                if (comboBox2.Text==readone[0]) y = 1;
-                else if (comboBox2.Text == readone[1]) y = 2;
-                else if (comboBox2.Text == readone[2]) y = 3;
-                else if (comboBox2.Text == readone[3]) y = 4;
-                else if (comboBox2.Text == readone[4]) y = 5;
-                else if (comboBox2.Text == readone[5]) y = 6;
-                else if (comboBox2.Text == readone[6]) y = 7;
-                else if (comboBox2.Text == readone[7]) y = 8;
-                else if (comboBox2.Text == readone[8]) y = 9;
-                else if (comboBox2.Text == readone[9]) y = 10;
-                else if (comboBox2.Text == readone[10]) y = 11;
-                else if (comboBox2.Text == readone[11]) y = 12;
-                else if (comboBox2.Text == readone[12]) y = 13;
-                else if (comboBox2.Text == readone[13]) y = 14;
-                else if (comboBox2.Text == readone[14]) y = 15;
-                else if (comboBox2.Text == readone[15]) y = 16;
-                else if (comboBox2.Text == readone[16]) y = 17;
-                else if (comboBox2.Text == readone[17]) y = 18;
-                else if (comboBox2.Text == readone[18]) y = 19;
-                else if (comboBox2.Text == readone[19]) y = 20;
-                else if (comboBox2.Text == readone[21]) y = 21;
-                else if (comboBox2.Text == readone[22]) y = 22;
-                else if (comboBox2.Text == readone[23]) y = 23;
-                else if (comboBox2.Text == readone[24]) y = 24;
-                else if (comboBox2.Text == readone[25]) y = 25;
-                else if (comboBox2.Text == readone[26]) y = 26;
-                else if (comboBox2.Text == readone[27]) y = 27;
-                else if (comboBox2.Text == readone[28]) y = 28;
-                else if (comboBox2.Text == readone[29]) y = 29;
-                else if (comboBox2.Text == readone[20]) y = 31;
-                else if (comboBox2.Text == readone[30]) y = 30;
-                else if (comboBox2.Text == "Quadrant") y = 32;//Quadrant
-                else if (comboBox2.Text == "Powerdown Count") y = 33;//Powerdown Count
-                else if (comboBox2.Text == "Set Tariff") y = 34;//Set Tariff
-                else if (comboBox2.Text == "LCD Password") y = 35;//LCD Password
-                else if (comboBox2.Text == "Total/L1/L2/L3Reactive power") y = 36;//Total/L1/L2/L3 Reactive Power
+                if (comboBox2.Text==readone[0]) readOnceCode = 1;
+                else if (comboBox2.Text == readone[1]) readOnceCode = 2;
+                else if (comboBox2.Text == readone[2]) readOnceCode = 3;
+                else if (comboBox2.Text == readone[3]) readOnceCode = 4;
+                else if (comboBox2.Text == readone[4]) readOnceCode = 5;
+                else if (comboBox2.Text == readone[5]) readOnceCode = 6;
+                else if (comboBox2.Text == readone[6]) readOnceCode = 7;
+                else if (comboBox2.Text == readone[7]) readOnceCode = 8;
+                else if (comboBox2.Text == readone[8]) readOnceCode = 9;
+                else if (comboBox2.Text == readone[9]) readOnceCode = 10;
+                else if (comboBox2.Text == readone[10]) readOnceCode = 11;
+                else if (comboBox2.Text == readone[11]) readOnceCode = 12;
+                else if (comboBox2.Text == readone[12]) readOnceCode = 13;
+                else if (comboBox2.Text == readone[13]) readOnceCode = 14;
+                else if (comboBox2.Text == readone[14]) readOnceCode = 15;
+                else if (comboBox2.Text == readone[15]) readOnceCode = 16;
+                else if (comboBox2.Text == readone[16]) readOnceCode = 17;
+                else if (comboBox2.Text == readone[17]) readOnceCode = 18;
+                else if (comboBox2.Text == readone[18]) readOnceCode = 19;
+                else if (comboBox2.Text == readone[19]) readOnceCode = 20;
+                else if (comboBox2.Text == readone[21]) readOnceCode = 21;
+                else if (comboBox2.Text == readone[22]) readOnceCode = 22;
+                else if (comboBox2.Text == readone[23]) readOnceCode = 23;
+                else if (comboBox2.Text == readone[24]) readOnceCode = 24;
+                else if (comboBox2.Text == readone[25]) readOnceCode = 25;
+                else if (comboBox2.Text == readone[26]) readOnceCode = 26;
+                else if (comboBox2.Text == readone[27]) readOnceCode = 27;
+                else if (comboBox2.Text == readone[28]) readOnceCode = 28;
+                else if (comboBox2.Text == readone[29]) readOnceCode = 29;
+                else if (comboBox2.Text == readone[20]) readOnceCode = 31;
+                else if (comboBox2.Text == readone[30]) readOnceCode = 30;
+                else if (comboBox2.Text == "Quadrant") readOnceCode = 32;//Quadrant
+                else if (comboBox2.Text == "Powerdown Count") readOnceCode = 33;//Powerdown Count
+                else if (comboBox2.Text == "Set Tariff") readOnceCode = 34;//Set Tariff
+                else if (comboBox2.Text == "LCD Password") readOnceCode = 35;//LCD Password
+                else if (comboBox2.Text == "Total/L1/L2/L3Reactive power") readOnceCode = 36;//Total/L1/L2/L3 Reactive Power
                 else
                 {
                     // Text that matches no option stops here before any timer starts or any
@@ -961,7 +961,7 @@ namespace IEC1107C_4P
             {
                 u = 3;
                 // The version from ChVer decides the device-address write path. 1 to 3 run the IEC
-                // write flow (flowNo 9, u = 3). 4 to 10 run the single-read flow (flowNo 5, y =
+                // write flow (flowNo 9, u = 3). 4 to 10 run the single-read flow (flowNo 5, readOnceCode =
                 // 19) with CBflag set. Any other number has no case, so it falls out of the switch
                 // and continues below as a plain write with u = 3.
                 switch (ChVer())
@@ -1009,7 +1009,7 @@ namespace IEC1107C_4P
                                     "Warning", MessageBoxButtons.OKCancel, MessageBoxIcon.Exclamation);
                                 if (result == DialogResult.OK)
                                 {
-                                    y = 19;
+                                    readOnceCode = 19;
                                     Ctrl_Btn(false);
 
                                     strValue1 = set_edt.Text;
@@ -1029,7 +1029,7 @@ namespace IEC1107C_4P
                                 }
                                 return;
                             }
-                            y = 19;
+                            readOnceCode = 19;
                             Ctrl_Btn(false);
 
                             strValue1 = set_edt.Text;

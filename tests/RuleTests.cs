@@ -58,7 +58,7 @@ namespace IEC1107C_4P.Tests
                 Ui.Set(form, "listCode", 13);
                 Reply(form, 4, reply);
                 Assert.Equal(MeterJobTests.Texts(form, "readmore")[6] + " " + MeterJobTests.Texts(form, "zhuBack")[31], Ui.NextMessage());
-                Ui.Set(form, "y", 13);
+                Ui.Set(form, "readOnceCode", 13);
                 Reply(form, 8, reply);
                 Assert.Equal(MeterJobTests.Texts(form, "zhuBack")[35], Ui.NextMessage());
                 Assert.Equal(0, Ui.Get<int>(form, "flowNo"));
