@@ -755,29 +755,29 @@ namespace IEC1107C_4P
             // The codes given here must match the case labels in ShowSavemodeItem and step004.
             // sets[4] has no code, so choosing it returns without saving anything.
             if (comboBox1.Text == sets[0])
-                u = 1;
+                settingCode = 1;
             else if (comboBox1.Text == sets[1])
-                u = 3;
+                settingCode = 3;
             else if (comboBox1.Text == sets[2])
-                u = 4;
+                settingCode = 4;
             else if (comboBox1.Text == sets[3])
-                u = 6;
+                settingCode = 6;
             else if (comboBox1.Text == sets[5])
-                u = 8;
+                settingCode = 8;
             else if (comboBox1.Text == sets[6])
-                u = 9;
+                settingCode = 9;
             else if (comboBox1.Text == sets[7])
-                u = 10;
+                settingCode = 10;
             else if (comboBox1.Text == sets[8])
-                u = 11;
+                settingCode = 11;
             else if (comboBox1.Text == "Clear Powerdown Count")
-                u = 16;
+                settingCode = 16;
             else if (comboBox1.Text == "Set Tariff")
-                u = 17;
+                settingCode = 17;
             else if (comboBox1.Text == "LCD Password")
-                u = 18;
+                settingCode = 18;
             else if (comboBox1.Text == sets[9])
-                u = 15;
+                settingCode = 15;
             else
             {
                 return;
@@ -791,13 +791,13 @@ namespace IEC1107C_4P
 
             // Each entry is "code;text;combo text;combo index", for example "8;;4800;1".
             // ShowSavemodeItem and step004 split on ';' and read fields 0 to 3 by position.
-            string s = u.ToString() + ";" + strValue1 + ";" + strValue2 + ";" + intValue.ToString();
+            string s = settingCode.ToString() + ";" + strValue1 + ";" + strValue2 + ";" + intValue.ToString();
             // w_cmd holds at most one entry per setting code. Any older entry with the same code
             // is removed before the new one is added, so saving the same setting twice keeps only
             // the latest value, and that value moves to the end of the list.
             foreach (string ss in w_cmd)
             {
-                if (u.ToString() != ss.Split(';')[0])
+                if (settingCode.ToString() != ss.Split(';')[0])
                 {
                     continue;
                 }
@@ -1039,7 +1039,7 @@ namespace IEC1107C_4P
 
         private void step004()
         {
-            step004(u + ";" + strValue1 + ";" + strValue2 + ";" + intValue);
+            step004(settingCode + ";" + strValue1 + ";" + strValue2 + ";" + intValue);
         }
 
         private static bool byteEquals(byte[] a, byte[] b)
@@ -1291,29 +1291,29 @@ namespace IEC1107C_4P
 
           
             if (comboBox1.Text == sets[0])
-                u = 1;
+                settingCode = 1;
             else if (comboBox1.Text == sets[1])
-                u = 3;
+                settingCode = 3;
             else if (comboBox1.Text == sets[2])
-                u = 4;
+                settingCode = 4;
             else if (comboBox1.Text == sets[3])
-                u = 6;
+                settingCode = 6;
             else if (comboBox1.Text == sets[5])
-                u = 8;
+                settingCode = 8;
             else if (comboBox1.Text == sets[6])
-                u = 9;
+                settingCode = 9;
             else if (comboBox1.Text == sets[7])
-                u = 10;
+                settingCode = 10;
             else if (comboBox1.Text == sets[8])
-                u = 11;
+                settingCode = 11;
             else if (comboBox1.Text == "Clear Powerdown Count")
-                u = 16;
+                settingCode = 16;
             else if (comboBox1.Text == "Set Tariff")
-                u = 17;
+                settingCode = 17;
             else if (comboBox1.Text == "LCD Password")
-                u = 18;
+                settingCode = 18;
             else if (comboBox1.Text == sets[9])
-                u = 15;
+                settingCode = 15;
             else
             {
                 return;
@@ -1323,7 +1323,7 @@ namespace IEC1107C_4P
             // same mapping and the same remove-then-break rule as save_btn_Click.
             foreach (string ss in w_cmd)
             {
-                if (u.ToString() != ss.Split(';')[0])
+                if (settingCode.ToString() != ss.Split(';')[0])
                 {
                     continue;
                 }

@@ -128,7 +128,7 @@ namespace IEC1107C_4P
         #region 窗口控件通用变量
         static int listCode = 0;//select窗口勾选序号
         static int readOnceCode = 0;//读一个选项框
-        int u = 0;//set窗口勾选序号
+        int settingCode = 0;//set窗口勾选序号
         string[] zhujiemian = new string[18];//chaosuduEDS.lang 主界面标题
         string[] readone = new string[31];//chaosuduEDS.lang 读一个窗口选项
         string[] readmore = new string[25];//chaosuduEDS.lang 读多个窗口
@@ -956,14 +956,14 @@ namespace IEC1107C_4P
             {
                 return;
             }
-            if (comboBox1.Text == sets[0]) u = 1;//User register address
+            if (comboBox1.Text == sets[0]) settingCode = 1;//User register address
             else if (comboBox1.Text == sets[1])//Device address
             {
-                u = 3;
+                settingCode = 3;
                 // The version from ChVer decides the device-address write path. 1 to 3 run the IEC
-                // write flow (flowNo 9, u = 3). 4 to 10 run the single-read flow (flowNo 5, readOnceCode =
-                // 19) with CBflag set. Any other number has no case, so it falls out of the switch
-                // and continues below as a plain write with u = 3.
+                // write flow (flowNo 9, settingCode = 3). 4 to 10 run the single-read flow (flowNo 5,
+                // readOnceCode = 19) with CBflag set. Any other number has no case, so it falls out of the switch
+                // and continues below as a plain write with settingCode = 3.
                 switch (ChVer())
                 {
                     case 1: //2.18 V5驱动，两个M440
@@ -1045,22 +1045,22 @@ namespace IEC1107C_4P
                         return;
                 }
             }
-            else if (comboBox1.Text == sets[2]) u = 4;//Power ON Parameter 默认变量2
-            else if (comboBox1.Text == sets[3]) u = 6;//ADRF
-            else if (comboBox1.Text == sets[4]) u = 7;//Pulse Constant
-            else if (comboBox1.Text == sets[5]) u = 8;//RS485 Baudrate
-            else if (comboBox1.Text == sets[6]) u = 9;//M-bus Pri address
-            else if (comboBox1.Text == sets[7]) u = 10;//Modbus Baudrate
-            else if (comboBox1.Text == sets[8]) u = 11;//Modbus Parity Bits
-            else if (comboBox1.Text == "Clear Powerdown Count") u = 16;//Clear Powerdown Count
-            else if (comboBox1.Text == "Set Tariff") u = 17;//Set Tariff
-            else if (comboBox1.Text == "LCD Password") u = 18;//LCD Password
+            else if (comboBox1.Text == sets[2]) settingCode = 4;//Power ON Parameter 默认变量2
+            else if (comboBox1.Text == sets[3]) settingCode = 6;//ADRF
+            else if (comboBox1.Text == sets[4]) settingCode = 7;//Pulse Constant
+            else if (comboBox1.Text == sets[5]) settingCode = 8;//RS485 Baudrate
+            else if (comboBox1.Text == sets[6]) settingCode = 9;//M-bus Pri address
+            else if (comboBox1.Text == sets[7]) settingCode = 10;//Modbus Baudrate
+            else if (comboBox1.Text == sets[8]) settingCode = 11;//Modbus Parity Bits
+            else if (comboBox1.Text == "Clear Powerdown Count") settingCode = 16;//Clear Powerdown Count
+            else if (comboBox1.Text == "Set Tariff") settingCode = 17;//Set Tariff
+            else if (comboBox1.Text == "LCD Password") settingCode = 18;//LCD Password
             // This check stands outside the else-if chain. Clear Statistics sets cl = 1 and runs
             // on timer1, while every other setting uses cl = 0 and timerOut. timeCount is zeroed
             // first so the timer counts from the start of this exchange.
             if (comboBox1.Text == sets[9])//Clear Statistics
             {
-                u = 15;
+                settingCode = 15;
                 cl = 1;
                 timeCount = 0;
                 timer1.Start();
