@@ -141,15 +141,15 @@ namespace IEC1107C_4P
 					{
 						this.Ctrl_Btn(true);
 						flowNo = 0;
-						// cl records which timer guards the current exchange: 0 for timerOut, 1
+						// timerNo records which timer guards the current exchange: 0 for timerOut, 1
 						// for timer1. Only that timer is stopped.
-						if (mainForm.cl == 0)
+						if (mainForm.timerNo == 0)
 						{
 							this.timerOut.Stop();
 						}
 						else
 						{
-							if (mainForm.cl == 1)
+							if (mainForm.timerNo == 1)
 							{
 								this.timer1.Stop();
 							}
@@ -160,13 +160,13 @@ namespace IEC1107C_4P
 					{
 						this.Ctrl_Btn(true);
 						flowNo = 0;
-						if (mainForm.cl == 0)
+						if (mainForm.timerNo == 0)
 						{
 							this.timerOut.Stop();
 						}
 						else
 						{
-							if (mainForm.cl == 1)
+							if (mainForm.timerNo == 1)
 							{
 								this.timer1.Stop();
 							}
@@ -188,11 +188,11 @@ namespace IEC1107C_4P
 				{
 					this.Ctrl_Btn(true);
 					flowNo = 0;
-					if (mainForm.cl == 0)
+					if (mainForm.timerNo == 0)
 					{
 						this.timerOut.Stop();
 					}
-					else if (mainForm.cl == 1)
+					else if (mainForm.timerNo == 1)
 					{
 						this.timer1.Stop();
 					}
@@ -205,13 +205,13 @@ namespace IEC1107C_4P
 			{
 				this.Ctrl_Btn(true);
 				flowNo = 0;
-				if (mainForm.cl == 0)
+				if (mainForm.timerNo == 0)
 				{
 					this.timerOut.Stop();
 				}
 				else
 				{
-					if (mainForm.cl == 1)
+					if (mainForm.timerNo == 1)
 					{
 						this.timer1.Stop();
 					}
@@ -1224,13 +1224,13 @@ namespace IEC1107C_4P
 					{
 						this.Ctrl_Btn(true);
 						flowNo = 0;
-						if (mainForm.cl == 0)
+						if (mainForm.timerNo == 0)
 						{
 							this.timerOut.Stop();
 						}
 						else
 						{
-							if (mainForm.cl == 1)
+							if (mainForm.timerNo == 1)
 							{
 								this.timer1.Stop();
 							}
@@ -1243,13 +1243,13 @@ namespace IEC1107C_4P
 						{
 							this.Ctrl_Btn(true);
 							flowNo = 0;
-							if (mainForm.cl == 0)
+							if (mainForm.timerNo == 0)
 							{
 								this.timerOut.Stop();
 							}
 							else
 							{
-								if (mainForm.cl == 1)
+								if (mainForm.timerNo == 1)
 								{
 									this.timer1.Stop();
 								}
@@ -1260,13 +1260,13 @@ namespace IEC1107C_4P
 						{
 							this.Ctrl_Btn(true);
 							flowNo = 0;
-							if (mainForm.cl == 0)
+							if (mainForm.timerNo == 0)
 							{
 								this.timerOut.Stop();
 							}
 							else
 							{
-								if (mainForm.cl == 1)
+								if (mainForm.timerNo == 1)
 								{
 									this.timer1.Stop();
 								}
@@ -1288,11 +1288,11 @@ namespace IEC1107C_4P
 				{
 					this.Ctrl_Btn(true);
 					flowNo = 0;
-					if (mainForm.cl == 0)
+					if (mainForm.timerNo == 0)
 					{
 						this.timerOut.Stop();
 					}
-					else if (mainForm.cl == 1)
+					else if (mainForm.timerNo == 1)
 					{
 						this.timer1.Stop();
 					}
@@ -1305,13 +1305,13 @@ namespace IEC1107C_4P
 			{
 				this.Ctrl_Btn(true);
 				flowNo = 0;
-				if (mainForm.cl == 0)
+				if (mainForm.timerNo == 0)
 				{
 					this.timerOut.Stop();
 				}
 				else
 				{
-					if (mainForm.cl == 1)
+					if (mainForm.timerNo == 1)
 					{
 						this.timer1.Stop();
 					}
@@ -1759,7 +1759,7 @@ namespace IEC1107C_4P
 						break;
 					case 19:
 						// CBflag marks a read done before changing this setting. Code 10 blocks
-						// the change. Any other code rearms timerOut with cl 0, locks the buttons
+						// the change. Any other code rearms timerOut with timerNo 0, locks the buttons
 						// and starts the write sequence at flow 9.
 						if (this.CBflag)
 						{
@@ -1770,7 +1770,7 @@ namespace IEC1107C_4P
 							}
 							else
 							{
-								mainForm.cl = 0;
+								mainForm.timerNo = 0;
 								this.timeCount = 0;
 								this.timerOut.Start();
 								this.Ctrl_Btn(false);
@@ -2213,13 +2213,13 @@ namespace IEC1107C_4P
 					{
 						this.Ctrl_Btn(true);
 						flowNo = 0;
-						if (mainForm.cl == 0)
+						if (mainForm.timerNo == 0)
 						{
 							this.timerOut.Stop();
 						}
 						else
 						{
-							if (mainForm.cl == 1)
+							if (mainForm.timerNo == 1)
 							{
 								this.timer1.Stop();
 							}
@@ -2230,13 +2230,13 @@ namespace IEC1107C_4P
 					{
 						this.Ctrl_Btn(true);
 						flowNo = 0;
-						if (mainForm.cl == 0)
+						if (mainForm.timerNo == 0)
 						{
 							this.timerOut.Stop();
 						}
 						else
 						{
-							if (mainForm.cl == 1)
+							if (mainForm.timerNo == 1)
 							{
 								this.timer1.Stop();
 							}
@@ -2257,13 +2257,13 @@ namespace IEC1107C_4P
 				{
 					this.Ctrl_Btn(true);
 					flowNo = 0;
-					if (mainForm.cl == 0)
+					if (mainForm.timerNo == 0)
 					{
 						this.timerOut.Stop();
 					}
 					else
 					{
-						if (mainForm.cl == 1)
+						if (mainForm.timerNo == 1)
 						{
 							this.timer1.Stop();
 						}
@@ -2297,13 +2297,13 @@ namespace IEC1107C_4P
 				{
 					this.Ctrl_Btn(true);
 					flowNo = 0;
-					if (mainForm.cl == 0)
+					if (mainForm.timerNo == 0)
 					{
 						this.timerOut.Stop();
 					}
 					else
 					{
-						if (mainForm.cl == 1)
+						if (mainForm.timerNo == 1)
 						{
 							this.timer1.Stop();
 						}
@@ -2318,13 +2318,13 @@ namespace IEC1107C_4P
 				{
 					this.Ctrl_Btn(true);
 					flowNo = 0;
-					if (mainForm.cl == 0)
+					if (mainForm.timerNo == 0)
 					{
 						this.timerOut.Stop();
 					}
 					else
 					{
-						if (mainForm.cl == 1)
+						if (mainForm.timerNo == 1)
 						{
 							this.timer1.Stop();
 						}
@@ -2335,13 +2335,13 @@ namespace IEC1107C_4P
 				{
 					this.Ctrl_Btn(true);
 					flowNo = 0;
-					if (mainForm.cl == 0)
+					if (mainForm.timerNo == 0)
 					{
 						this.timerOut.Stop();
 					}
 					else
 					{
-						if (mainForm.cl == 1)
+						if (mainForm.timerNo == 1)
 						{
 							this.timer1.Stop();
 						}
@@ -2365,13 +2365,13 @@ namespace IEC1107C_4P
 					{
 						this.Ctrl_Btn(true);
 						flowNo = 0;
-						if (mainForm.cl == 0)
+						if (mainForm.timerNo == 0)
 						{
 							this.timerOut.Stop();
 						}
 						else
 						{
-							if (mainForm.cl == 1)
+							if (mainForm.timerNo == 1)
 							{
 								this.timer1.Stop();
 							}
@@ -2383,13 +2383,13 @@ namespace IEC1107C_4P
 				{
 					this.Ctrl_Btn(true);
 					flowNo = 0;
-					if (mainForm.cl == 0)
+					if (mainForm.timerNo == 0)
 					{
 						this.timerOut.Stop();
 					}
 					else
 					{
-						if (mainForm.cl == 1)
+						if (mainForm.timerNo == 1)
 						{
 							this.timer1.Stop();
 						}

@@ -607,7 +607,7 @@ namespace IEC1107C_4P
             Ctrl_Btn(false);
 
             timeCount = 0;
-            cl = 0;
+            timerNo = 0;
             timerOut.Start();
 
             // This starts the address-read flow with the 21-tick timeout, and _vernum is set to 0
@@ -1260,7 +1260,7 @@ namespace IEC1107C_4P
                 }
                 // This starts the batch-write flow with its own timeout: timer1 gives up after 3
                 // ticks, while timerOut, used for the address read, waits for 21.
-                cl = 1;
+                timerNo = 1;
                 timeCount = 0;
                 timer1.Start();
                 Ctrl_Btn(false);

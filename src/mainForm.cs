@@ -113,7 +113,7 @@ namespace IEC1107C_4P
         int flowNo = 0;
         int timeCount = 0;
 
-        static int cl = 0;//
+        static int timerNo = 0;//
         int cs = 0;
         static int Raddr = 0;//读取设备地址
 
@@ -844,10 +844,10 @@ namespace IEC1107C_4P
             }
             else
             {
-                // timeCount and cl are reset before the timer starts, so the timeout counts from
+                // timeCount and timerNo are reset before the timer starts, so the timeout counts from
                 // this request.
                 timeCount = 0;
-                cl = 0;
+                timerNo = 0;
                 timerOut.Start();
                 returnDataBox.Text = string.Empty;
                 // Nothing is sent unless checkBox31 is ticked in the selection window.
@@ -926,7 +926,7 @@ namespace IEC1107C_4P
                 }
                 Ctrl_Btn(false);
                 timeCount = 0;
-                cl = 0;
+                timerNo = 0;
                 timerOut.Start();
                 flowNo = 5;
                 step1();
@@ -970,7 +970,7 @@ namespace IEC1107C_4P
                     case 2:
                     case 3:
                         {
-                            cl = 0;
+                            timerNo = 0;
                             timeCount = 0;
                             timerOut.Start();
                             Ctrl_Btn(false);
@@ -1017,7 +1017,7 @@ namespace IEC1107C_4P
                                     intValue = sooutput_cb.SelectedIndex;
 
                                     timeCount = 0;
-                                    cl = 0;
+                                    timerNo = 0;
                                     timerOut.Start();
                                     flowNo = 5;
                                     step1();
@@ -1037,7 +1037,7 @@ namespace IEC1107C_4P
                             intValue = sooutput_cb.SelectedIndex;
 
                             timeCount = 0;
-                            cl = 0;
+                            timerNo = 0;
                             timerOut.Start();
                             flowNo = 5;
                             step1();
@@ -1055,19 +1055,19 @@ namespace IEC1107C_4P
             else if (comboBox1.Text == "Clear Powerdown Count") settingCode = 16;//Clear Powerdown Count
             else if (comboBox1.Text == "Set Tariff") settingCode = 17;//Set Tariff
             else if (comboBox1.Text == "LCD Password") settingCode = 18;//LCD Password
-            // This check stands outside the else-if chain. Clear Statistics sets cl = 1 and runs
-            // on timer1, while every other setting uses cl = 0 and timerOut. timeCount is zeroed
+            // This check stands outside the else-if chain. Clear Statistics sets timerNo = 1 and runs
+            // on timer1, while every other setting uses timerNo = 0 and timerOut. timeCount is zeroed
             // first so the timer counts from the start of this exchange.
             if (comboBox1.Text == sets[9])//Clear Statistics
             {
                 settingCode = 15;
-                cl = 1;
+                timerNo = 1;
                 timeCount = 0;
                 timer1.Start();
             }
             else
             {
-                cl = 0;
+                timerNo = 0;
                 timeCount = 0;
                 timerOut.Start();
             }
