@@ -339,7 +339,7 @@ namespace IEC1107C_4P
             if (_4P_rbtn.Checked)
             {
                 rec_lab.Text = " 4P ";
-                cs = 1;
+                clearChoice = 1;
                 comboBox2.Enabled = true;
                 comboBox1.Enabled = true;
                 set_edt.Enabled = true;
@@ -547,9 +547,9 @@ namespace IEC1107C_4P
                 select.checkBox36.Visible = false;
             }
             choose_btn.Enabled = true;
-            // When cs is 1, all the select checkboxes are cleared so that a new meter starts with
+            // When clearChoice is 1, all the select checkboxes are cleared so that a new meter starts with
             // no items chosen.
-            if (cs == 1)
+            if (clearChoice == 1)
             {
                 select.checkBox1.Checked = false;
                 select.checkBox2.Checked = false;

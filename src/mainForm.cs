@@ -114,7 +114,7 @@ namespace IEC1107C_4P
         int timeCount = 0;
 
         static int timerNo = 0;//
-        int cs = 0;
+        int clearChoice = 0;
         static int Raddr = 0;//读取设备地址
 
         string strtemp = "";//获取上位机设备地址
@@ -571,7 +571,7 @@ namespace IEC1107C_4P
         /// <param name="e"></param>
         private void choose_btn_Click(object sender, EventArgs e)
         {
-            cs = 0;
+            clearChoice = 0;
             shibie_1P4P();//识别1P4P模块
             // The list is emptied only when the dialog ends with OK, so Cancel keeps the commands
             // that the box lists.
